@@ -1,0 +1,10 @@
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// One arc layout variant; its content comes from its asset.
+    /// </summary>
+    public class ArcsPreset1 : ArcsPreset
+    {
+        
+    }
+}

@@ -1,0 +1,12 @@
+using Telretor.Entities;
+
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// Building floor variant; its shape comes from its asset.
+    /// </summary>
+    public class BuildingPart5 : BuildingPart, IPoolable
+    {
+        
+    }
+}

@@ -1,0 +1,15 @@
+using Telretor.Entities;
+
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// Base of the building roof pools, searched by type when a building is built.
+    /// </summary>
+    public class BuildingRoof : Entity, IPoolable
+    {
+        public override int GetPoolStartElementsCount()
+        {
+            return 5;
+        }
+    }
+}

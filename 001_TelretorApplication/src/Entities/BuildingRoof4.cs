@@ -1,0 +1,12 @@
+using Telretor.Entities;
+
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// Building roof variant; its shape comes from its asset.
+    /// </summary>
+    public class BuildingRoof4 : BuildingRoof, IPoolable
+    {
+        
+    }
+}

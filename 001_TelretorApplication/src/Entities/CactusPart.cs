@@ -1,0 +1,15 @@
+using Telretor.Entities;
+
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// Base of the cactus segment pools, searched by type when a cactus is built.
+    /// </summary>
+    public class CactusPart : Entity, IPoolable
+    {
+        public override int GetPoolStartElementsCount()
+        {
+            return 5;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Telretor.Entities;
+
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// Cactus segment variant; its shape comes from its asset.
+    /// </summary>
+    public class CactusPart1 : CactusPart, IPoolable
+    {
+        
+    }
+}

@@ -1,0 +1,12 @@
+using Telretor.Entities;
+
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// Cactus top variant; its shape comes from its asset.
+    /// </summary>
+    public class CactusTop3 : CactusTop, IPoolable
+    {
+        
+    }
+}

@@ -1,0 +1,15 @@
+using Telretor.Entities;
+
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// Base of the crane top pools, searched by type when a crane is built.
+    /// </summary>
+    public class CraneTop : Entity, IPoolable
+    {
+        public override int GetPoolStartElementsCount()
+        {
+            return 5;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Telretor.Entities;
+
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// A part variant that gets its own pool of EgyptPart.
+    /// </summary>
+    public class EgyptPart3 : EgyptPart, IPoolable { }
+}

@@ -1,0 +1,9 @@
+using Telretor.Entities;
+
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// A pooled obstacle variant.
+    /// </summary>
+    public class Obstacle3 : Obstacle, IPoolable { }
+}

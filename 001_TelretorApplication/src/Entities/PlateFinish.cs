@@ -1,0 +1,54 @@
+using Telretor.Managers;
+using Telretor.Entities;
+
+namespace Telretor.Application.Entities
+{
+    /// <summary>
+    /// The finish plate. Its columns are created with the plate and removed when the player
+    /// finishes.
+    /// </summary>
+    public class PlateFinish : Plate, IPoolable
+    {
+        public Node finish;
+        public Node zoneAfterFinishLine;
+        public Node columns;
+
+        public override void Subscribe()
+        {
+            base.Subscribe();
+            Events.CharacterFinished += OnCharacterFinished;
+        }
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+
+            // The columns are created again each time, since an earlier finish destroyed them.
+            columns.Create(true);
+        }
+
+        protected void OnCharacterFinished(Character character)
+        {
+            var condition1 = character.GetLoseReason() == Character.CharacterLoseReason.Lose;
+            var condition2 = character.GetLoseReason() == Character.CharacterLoseReason.None;
+            // Only the player counts, and only when the reason is Lose or None.
+            if(character is Player && (condition1 || condition2))
+            {
+                columns.Destroy();
+            }
+        }
+
+        public override void CalculateBounds()
+        {
+            base.CalculateBounds();
+
+            // The zone after the line is added so the length covers it.
+            bounds.Encapsulate(zoneAfterFinishLine.GetComponent<UnityEngine.Renderer>().bounds);
+        }
+
+        /// <summary>
+        /// Empty, so the finish plate never moves.
+        /// </summary>
+        public override void StartMove() { }
+    }
+}
