@@ -322,8 +322,8 @@ namespace Telretor.Application.Entities
                 SetPositionX(Math.Lerp(GetPositionX(), resultPos.x, parameter));
             }));
 
-            // Place 1 plays the victory animation, and every other place plays the lose trigger.
-            if (GetPlace() == 1)
+            // Place 0 plays the victory animation, and every other place plays the lose trigger.
+            if (GetPlace() == 0)
                 animator.CrossFade(victoryAnimName, 0.15f, 0, 0, 0);
             else
                 animator.SetTrigger("Lose");
@@ -662,7 +662,7 @@ namespace Telretor.Application.Entities
 
             crown.SetScale(0);
             crown.StopTweens();
-            crown.Sequence(crown.Scale(0.6f).SetEase(Ease.OutBack));
+            crown.Sequence(crown.Scale(0.6f, 1).SetEase(Ease.OutBack));
 
             Events.OnCharacterCrownShowed(this);
         }

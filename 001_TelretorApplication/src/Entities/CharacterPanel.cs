@@ -61,7 +61,7 @@ namespace Telretor.Application.Entities
         /// The delayed hide runs on cloudParent's sequence, so stopping cloudParent tweens also
         /// cancels the pending hide.
         /// </summary>
-        public void ShowAndHideEmotion(Emotion emotion, float time)
+        public void ShowAndHideEmotion(Emotion emotion, float time = 1f)
         {
             ShowEmotion(emotion);
 

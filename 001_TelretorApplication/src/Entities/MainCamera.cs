@@ -113,7 +113,7 @@ namespace Telretor.Application.Entities
                 if(StatesManager.previousState == StatesManager.State.Lose)
                 {
                     Character.CharacterLoseReason loseReason = PlayerManager.player.GetLoseReason();
-                    if(loseReason == Character.CharacterLoseReason.Crash || loseReason == Character.CharacterLoseReason.Fall)
+                    if(loseReason == Character.CharacterLoseReason.Lose || loseReason == Character.CharacterLoseReason.Fall)
                     {
                         tweenInterpolation?.Kill();
                         // After a crash or a fall, the follow slows to a stop over 1 s and the

@@ -50,8 +50,7 @@ namespace Telretor.Application.Entities {
             // Other states leave the rate untouched, so a zero set on reset or level end holds
             // until play resumes.
             switch(StatesManager.currentState) {
-                case StatesManager.State.GameOn:
-                case StatesManager.State.StairMode: {
+                case StatesManager.State.Game: {
                     // Abs keeps the rate non-negative while falling; a vertical velocity of -0.4
                     // gives a rate of 20.
                     ParticleSystem_Emission.SetEmissionRate(particles, Mathf.Abs(PlayerManager.player.GetCurrentVelocityY() * 50));

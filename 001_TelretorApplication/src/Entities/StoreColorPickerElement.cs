@@ -118,7 +118,7 @@ namespace Telretor.Application.Entities
         /// Set color
         /// </summary>
         /// <param name="color"></param>
-        public virtual void SetColor(Color color)
+        public new virtual void SetColor(Color color)
         {
             // The colour argument is ignored for swatch 1 and for the selected swatch; they always
             // show the default and saved colours, so only the other swatches are random.

@@ -38,7 +38,7 @@ namespace Telretor.Application.Managers
 		{
 			// Clears the track only when the screen is entered from a race, not at startup or from
 			// the menu.
-			if(StatesManager.previousState != StatesManager.State.Nothing && StatesManager.previousState != StatesManager.State.Menu)
+			if(StatesManager.previousState != StatesManager.State.None && StatesManager.previousState != StatesManager.State.Menu)
 			{
 				EndRaceClear();
 			}
@@ -46,7 +46,7 @@ namespace Telretor.Application.Managers
 
 		static void OnDailyRewardState()
 		{
-			if(StatesManager.previousState != StatesManager.State.Nothing && StatesManager.previousState != StatesManager.State.Menu)
+			if(StatesManager.previousState != StatesManager.State.None && StatesManager.previousState != StatesManager.State.Menu)
 			{
 				EndRaceClear();
 			}

@@ -95,7 +95,7 @@ namespace Telretor.Application.Managers
 		{
 			// Reaching this state from Idle or the daily reward screen is not a race result, so no
 			// level events fire.
-			if(StatesManager.previousState == StatesManager.State.Idle || StatesManager.previousState == StatesManager.State.DailyReward) return;
+			if(StatesManager.previousState == StatesManager.State.None || StatesManager.previousState == StatesManager.State.DailyReward) return;
 
 			// Completion fires before the finish event, so counters advance before finish handlers
 			// run.
@@ -105,7 +105,7 @@ namespace Telretor.Application.Managers
 
 		static void OnLoseState()
 		{
-			if(StatesManager.previousState == StatesManager.State.Idle || StatesManager.previousState == StatesManager.State.DailyReward) return;
+			if(StatesManager.previousState == StatesManager.State.None || StatesManager.previousState == StatesManager.State.DailyReward) return;
 
 			Events.OnLevelFailed();
 			Events.OnLevelFinished();

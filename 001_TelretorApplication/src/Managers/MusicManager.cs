@@ -115,7 +115,7 @@ namespace Telretor.Application.Managers
             // Only starts a track when none is held, so enabling music twice does not stack
             // tracks.
             if (!music)
-                 music = Audio.Managers.Music.Play(SettingsManager.music.musics[musicIndex], true);
+                 music = Telretor.Music.Play(SettingsManager.music.musics[musicIndex], true);
         }
 
         private static void ChangeMusic()
@@ -141,7 +141,7 @@ namespace Telretor.Application.Managers
                 if (i != musicIndex)
                     indexes.Add(i);
 
-            return StaticScripts.List_Random.Random(indexes);
+            return Telretor.List_Random.Random(indexes);
         }
 
         private static void EnableMusicFilter(bool animation = true)

@@ -47,7 +47,7 @@ namespace Telretor.Application.Managers {
         /// otherwise Finish.
         /// </summary>
         private static void OnCompleteState() {
-            if(Telretor.Managers.RewardsManager.GetState() == RewardsManager.State.Ready) {
+            if(Telretor.Managers.RewardsManager.GetState() == RewardsManager.State.Available) {
 				ChangeState(State.DailyReward);
 				return;
 			}
@@ -68,7 +68,7 @@ namespace Telretor.Application.Managers {
 				return;
 			}
 
-            if(Telretor.Managers.RewardsManager.GetState() == RewardsManager.State.Ready) {
+            if(Telretor.Managers.RewardsManager.GetState() == RewardsManager.State.Available) {
 				ChangeState(State.DailyReward);
 				return;
 			}
@@ -83,7 +83,7 @@ namespace Telretor.Application.Managers {
 
 		private static void OnApplicationStarted() {
 			// The first startup always opens Menu and skips the reward and missions checks.
-			if(CounterManager.values.isNotFirstStartup && Telretor.Managers.RewardsManager.GetState() == RewardsManager.State.Ready) {
+			if(CounterManager.values.isNotFirstStartup && Telretor.Managers.RewardsManager.GetState() == RewardsManager.State.Available) {
 				ChangeState(State.DailyReward);
 				return;
 			}
@@ -121,12 +121,15 @@ namespace Telretor.Application.Managers {
 						if (previousState == State.None || previousState == State.Finish) {
 							Telretor.Application.Events.OnReset();
 						}
+						Telretor.Application.Events.OnMenu();
 					} break;
 					case State.Game: {
 						Events.OnGameShowed();
+						Telretor.Application.Events.OnGame();
 					} break;
 					case State.Finish: {
 						Events.OnGameShowed();
+						Telretor.Application.Events.OnFinish();
 					} break;
 					case State.Complete: {
 						Telretor.Application.Events.OnComplete();

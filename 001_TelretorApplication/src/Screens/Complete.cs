@@ -131,12 +131,12 @@ namespace Telretor.Application.Screens {
             // panel unchanged.
             Ad.Show(Ad.Type.Interstitial, result => {
                 switch (result) {
-                    case Ad.Result.Success: {
+                    case Ad.Result.Succeed: {
                         Events.OnCoinsParticle(this.spawnPosition.GetPosition());
                         CounterManager.AddBonusCoinsForAdvertising();
                         break;
                     }
-                    case Ad.Result.Fail: {
+                    case Ad.Result.Failed: {
                         this.doubleRewardButton.GetComponent<AdButton>().Shake();
                         break;
                     }

@@ -36,7 +36,7 @@ namespace Telretor.Application.Screens {
             base.OnStartShowing();
             
             // Availability is sampled once per show, and a claim clears it afterwards.
-            if (RewardsManager.GetState() == RewardsManager.State.Ready) {
+            if (RewardsManager.GetState() == RewardsManager.State.Available) {
                 this.isRewardAvailable = true;
             } else {
                 this.isRewardAvailable = false;
@@ -69,7 +69,7 @@ namespace Telretor.Application.Screens {
         /// and the back button shrinks away, but only if claim is not already active.
         /// </summary>
         protected virtual void OnRewardStateChanged () {
-            if (RewardsManager.GetState() == RewardsManager.State.Ready) {
+            if (RewardsManager.GetState() == RewardsManager.State.Available) {
                 this.isRewardAvailable = true;
             } else {
                 this.isRewardAvailable = false;

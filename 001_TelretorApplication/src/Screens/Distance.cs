@@ -90,7 +90,7 @@ namespace Telretor.Application.Screens
         protected virtual void OnGameState()
         {
             // In Story mode this screen is neither shown nor reset.
-            if(LevelsManager.GetGameMode() == LevelsManager.GameMode.Story)
+            if(LevelsManager.GetGameMode() == LevelsManager.GameMode.Normal)
             {
                 return;
             }

@@ -159,7 +159,7 @@ namespace Telretor.Application.Screens {
         /// player fell, and hides for any other lose reason.
         /// </summary>
         protected virtual void OnFinishState() {
-            if (LevelsManager.GetGameMode() == LevelsManager.GameMode.Infinity) {
+            if (LevelsManager.GetGameMode() == LevelsManager.GameMode.Endless) {
                 if (PlayerManager.player.GetLoseReason() == Character.CharacterLoseReason.Fall) {
                     textLevel.SetColor(new Color32(255, 255, 255, 255));
                     Show();

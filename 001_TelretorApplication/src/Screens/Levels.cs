@@ -265,7 +265,7 @@ namespace Telretor.Application.Screens
         {
             switch (LevelsManager.GetGameMode())
             {
-                case LevelsManager.GameModeType.Normal:
+                case LevelsManager.GameMode.Normal:
 
                     base.Show();
 

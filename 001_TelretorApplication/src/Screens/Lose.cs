@@ -127,17 +127,17 @@ namespace Telretor.Application.Screens
         public virtual void OnSkipRaceButtonClicked()
         {
             // Results other than Success and Error change nothing. The button stays as it is.
-            Ad.Show(Ad.Type.Advertising, delegate (Ad.Result result)
+            Ad.Show(Ad.Type.Incentivized, delegate (Ad.Result result)
             {
                 switch (result)
                 {
-                    case Ad.Result.Success:
+                    case Ad.Result.Succeed:
 
                         LevelsManager.SkipRace();
 
                         break;
 
-                    case Ad.Result.Error:
+                    case Ad.Result.Failed:
 
                         this.skipRaceButton.GetComponent<AdButton>().Shake();
 
@@ -148,11 +148,11 @@ namespace Telretor.Application.Screens
 
         public virtual void OnMultiplierRewardButtonClicked()
         {
-            Ad.Show(Ad.Type.Advertising, delegate (Ad.Result result)
+            Ad.Show(Ad.Type.Incentivized, delegate (Ad.Result result)
             {
                 switch (result)
                 {
-                    case Ad.Result.Success:
+                    case Ad.Result.Succeed:
 
                         // Particles start at the spawn point before the bonus is credited.
                         Events.OnCoinsParticle(this.spawnPosition.GetPosition());
@@ -161,7 +161,7 @@ namespace Telretor.Application.Screens
 
                         break;
 
-                    case Ad.Result.Error:
+                    case Ad.Result.Failed:
 
                         this.multiplierRewardButton.GetComponent<AdButton>().Shake();
 
@@ -232,7 +232,7 @@ namespace Telretor.Application.Screens
 
                 this.ActivateNoThanks();
             }
-            else if (LevelsManager.IsBonusLevel() && LevelsManager.GetGameMode() == LevelsManager.GameModeType.Normal)
+            else if (LevelsManager.IsBonusLevel() && LevelsManager.GetGameMode() == LevelsManager.GameMode.Normal)
             {
                 this.nextButton.Activate();
             }
@@ -262,7 +262,7 @@ namespace Telretor.Application.Screens
 
             switch (LevelsManager.GetGameMode())
             {
-                case LevelsManager.GameModeType.Normal:
+                case LevelsManager.GameMode.Normal:
 
                     int plase = CharactersManager.GetCharacterPlase(PlayerManager.player);
 
@@ -292,7 +292,7 @@ namespace Telretor.Application.Screens
 
                     break;
 
-                case LevelsManager.GameModeType.Endless:
+                case LevelsManager.GameMode.Endless:
 
                     this.nextButton.Deactivate();
 

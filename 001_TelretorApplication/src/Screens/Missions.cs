@@ -272,11 +272,11 @@ namespace Telretor.Application.Screens
 		{
 			// Missions reset only after a rewarded ad; a failed ad shakes the button and any other
 			// result does nothing.
-			Ad.Show(Ad.Type.Rewarded, (result) =>
+			Ad.Show(Ad.Type.Incentivized, (result) =>
 			{
 				switch (result)
 				{
-					case Ad.Result.Rewarded:
+					case Ad.Result.Succeed:
 						MissionsManager.ResetMissions();
 						nextMissionsButton.Deactivate();
 						backButton.Deactivate();

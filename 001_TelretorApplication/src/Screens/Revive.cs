@@ -113,11 +113,11 @@ namespace Telretor.Application.Screens
         {
             // Only a completed rewarded ad revives; an error shakes the continue button and leaves
             // the screen open, and any other result does nothing.
-            Ad.Show(Ad.Type.Reward, delegate(Ad.Result result)
+            Ad.Show(Ad.Type.Incentivized, delegate(Ad.Result result)
             {
                 switch(result)
                 {
-                    case Ad.Result.Show:
+                    case Ad.Result.Succeed:
 
                         Hide(delegate
                         {
@@ -130,7 +130,7 @@ namespace Telretor.Application.Screens
 
                     break;
 
-                    case Ad.Result.Error:
+                    case Ad.Result.Failed:
 
                         // Assumes the continue button carries an AdButton component.
                         continueButton.GetComponent<Entities.AdButton>().Shake();
@@ -190,7 +190,7 @@ namespace Telretor.Application.Screens
 
             crown.Destroy();
 
-            if (LevelsManager.GetGameMode() == LevelsManager.Mode.Obstacles)
+            if (LevelsManager.GetGameMode() == LevelsManager.GameMode.Normal)
             {
                 textsRace.Create();
 

@@ -11,7 +11,7 @@ namespace Telretor.Application.Screens
         /// Always creates the node and scales it up from zero to a scale of 1, not to any prior
         /// scale, after the given delay.
         /// </summary>
-        protected virtual void ScaleFromZero(Node node, float delay, float duration)
+        protected virtual void ScaleFromZero(Node node, float delay = 0f, float duration = 0.3f)
         {
             node.Create();
 

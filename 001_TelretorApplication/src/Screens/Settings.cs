@@ -97,7 +97,7 @@ namespace Telretor.Application.Screens
         protected virtual void CheckNoAds()
         {
             // The no-ads offer appears only while ads are in the Show state.
-            if (Ad.state == Ad.State.Show)
+            if (Ad.state == Ad.State.Enabled)
             {
                 noAds.Activate();
             }
@@ -222,7 +222,7 @@ namespace Telretor.Application.Screens
         private void RemoveAD()
         {
             // Ads are hidden first so CheckNoAds keeps the offer deactivated on later showings.
-            Ad.ChangeState(Ad.State.Hidden);
+            Ad.ChangeState(Ad.State.Disabled);
 
             // The layout is enabled briefly so the rows close the gap left by the removed button,
             // then disabled again once the sequence completes.

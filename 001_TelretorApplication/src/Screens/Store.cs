@@ -284,11 +284,11 @@ namespace Telretor.Application.Screens
             {
                 // The reward runs only in the ad's Success callback. The locked list is built at
                 // that point, so changes made while the ad played are included.
-                Telretor.Platform.Ad.Show(Telretor.Platform.Ad.Type.Menu, result =>
+                Telretor.Platform.Ad.Show(Telretor.Platform.Ad.Type.Incentivized, result =>
                 {
                     switch (result)
                     {
-                        case Ad.Result.Success:
+                        case Ad.Result.Succeed:
 
                             var lockedItems = GetLockedItems(ItemsManager.UnlockType.Video);
 
@@ -371,11 +371,11 @@ namespace Telretor.Application.Screens
 
         public virtual void OnCoinsForVideoButtonClicked()
         {
-            Telretor.Platform.Ad.Show(Telretor.Platform.Ad.Type.Menu, result =>
+            Telretor.Platform.Ad.Show(Telretor.Platform.Ad.Type.Incentivized, result =>
             {
                 switch (result)
                 {
-                    case Ad.Result.Success:
+                    case Ad.Result.Succeed:
                         
                         // Screen-space start point of the coin particle effect.
                         Events.OnCoinsParticle(new Vector2(304.4f, -649.5f));

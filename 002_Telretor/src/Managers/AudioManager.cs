@@ -51,9 +51,9 @@ namespace Telretor.Managers
             if(Music.state == Music.State.Enabled) {
                 switch(type) {
                     case Ad.Type.Promotion:
-                    case Ad.Type.Rewarded:
-                    case Ad.Type.Inter:
-                    case Ad.Type.RewardedInter:
+                    case Ad.Type.Incentivized:
+                    case Ad.Type.Interstitial:
+                    case Ad.Type.Video:
                         Music.ChangeState(Music.State.Paused);
                         break;
                 }
@@ -68,9 +68,9 @@ namespace Telretor.Managers
             if(Music.state == Music.State.Paused) {
                 switch(type) {
                     case Ad.Type.Promotion:
-                    case Ad.Type.Rewarded:
-                    case Ad.Type.Inter:
-                    case Ad.Type.RewardedInter:
+                    case Ad.Type.Incentivized:
+                    case Ad.Type.Interstitial:
+                    case Ad.Type.Video:
                         Music.ChangeState(Music.State.Enabled);
                         break;
                 }

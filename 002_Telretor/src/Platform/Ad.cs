@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 
 using Telretor.Managers;
-using Telretor.Settings;
 
 namespace Telretor.Platform
 {

@@ -1,0 +1,5 @@
+// The framework's namespaces that files import (`using Telretor.Tools;` ...) and that hold no
+// type yet: a namespace exists in C# only through a type, so each holds one empty placeholder.
+namespace Telretor.Tools { internal static class Namespace { } }
+namespace Telretor.Collections { internal static class Namespace { } }
+namespace Telretor.Systems { internal static class Namespace { } }

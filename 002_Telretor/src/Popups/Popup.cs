@@ -1,0 +1,8 @@
+using Telretor.Presentations;
+
+namespace Telretor.Popups
+{
+    public class Popup : Presentation
+    {
+    }
+}

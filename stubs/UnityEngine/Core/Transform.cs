@@ -1,0 +1,374 @@
+// Stand-in for UnityEngine.Transform and RectTransform (the engine is absent): local and world position, rotation, scale, and the hierarchy.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space
+    {
+        World = 0,
+        Self = 1
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentTransform;
+        internal readonly List<Transform> children = new List<Transform>();
+        private Vector3 localPos = Vector3.zero;
+        private Quaternion localRot = Quaternion.identity;
+        private Vector3 localScl = Vector3.one;
+
+        internal virtual void CopyPose(Transform other)
+        {
+            localPos = other.localPos;
+            localRot = other.localRot;
+            localScl = other.localScl;
+        }
+
+        public Vector3 localPosition
+        {
+            get { return localPos; }
+            set { localPos = value; }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return localRot; }
+            set { localRot = value; }
+        }
+
+        public Vector3 localScale
+        {
+            get { return localScl; }
+            set { localScl = value; }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return localRot.eulerAngles; }
+            set { localRot = Quaternion.Euler(value); }
+        }
+
+        public Vector3 position
+        {
+            get { return (object)parentTransform == null ? localPos : parentTransform.TransformPoint(localPos); }
+            set { localPos = (object)parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return (object)parentTransform == null ? localRot : parentTransform.rotation * localRot; }
+            set { localRot = (object)parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return (object)parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
+        }
+
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+        }
+
+        public Vector3 right
+        {
+            get { return rotation * Vector3.right; }
+        }
+
+        public Vector3 up
+        {
+            get { return rotation * Vector3.up; }
+        }
+
+        public Vector3 TransformPoint(Vector3 point)
+        {
+            Vector3 p = localPos + localRot * Vector3.Scale(localScl, point);
+            return (object)parentTransform == null ? p : parentTransform.TransformPoint(p);
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 point)
+        {
+            Vector3 p = (object)parentTransform == null ? point : parentTransform.InverseTransformPoint(point);
+            return Divide(Quaternion.Inverse(localRot) * (p - localPos), localScl);
+        }
+
+        public Vector3 TransformDirection(Vector3 direction)
+        {
+            return rotation * direction;
+        }
+
+        public Vector3 InverseTransformDirection(Vector3 direction)
+        {
+            return Quaternion.Inverse(rotation) * direction;
+        }
+
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+        {
+            if (relativeTo == Space.Self) localRot = localRot * Quaternion.Euler(eulers);
+            else rotation = Quaternion.Euler(eulers) * rotation;
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
+        {
+            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
+        }
+
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        {
+            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        }
+
+        public void LookAt(Transform target)
+        {
+            LookAt(target.position, Vector3.up);
+        }
+
+        public void LookAt(Vector3 worldPosition)
+        {
+            LookAt(worldPosition, Vector3.up);
+        }
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 direction = worldPosition - position;
+            if (direction.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(direction, worldUp);
+        }
+
+        private static Vector3 Divide(Vector3 v, Vector3 s)
+        {
+            return new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
+        }
+
+        public Transform parent
+        {
+            get { return parentTransform; }
+            set { SetParent(value, true); }
+        }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while ((object)t.parentTransform != null) t = t.parentTransform;
+                return t;
+            }
+        }
+
+        public int childCount
+        {
+            get { return children.Count; }
+        }
+
+        public void SetParent(Transform parent)
+        {
+            SetParent(parent, true);
+        }
+
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            if (ReferenceEquals(parent, parentTransform)) return;
+            for (Transform t = parent; (object)t != null; t = t.parentTransform)
+            {
+                if (ReferenceEquals(t, this))
+                {
+                    Debug.LogError("SetParent: " + name + " cannot become a child of itself or of its own child");
+                    return;
+                }
+            }
+            Vector3 worldPos = position;
+            Quaternion worldRot = rotation;
+            Vector3 worldScale = lossyScale;
+            if ((object)parentTransform != null) parentTransform.children.Remove(this);
+            parentTransform = parent;
+            if ((object)parent != null) parent.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = worldPos;
+                rotation = worldRot;
+                localScl = (object)parent == null ? worldScale : Divide(worldScale, parent.lossyScale);
+            }
+            EngineLoop.RefreshTree(go);
+        }
+
+        /// Detaches without any pose change or messages (destruction).
+        internal void Detach()
+        {
+            if ((object)parentTransform != null) parentTransform.children.Remove(this);
+            parentTransform = null;
+        }
+
+        public Transform GetChild(int index)
+        {
+            return children[index];
+        }
+
+        public Transform Find(string path)
+        {
+            Transform current = this;
+            foreach (string part in path.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform child in current.children)
+                {
+                    if (child.name == part)
+                    {
+                        next = child;
+                        break;
+                    }
+                }
+                if ((object)next == null) return null;
+                current = next;
+            }
+            return current;
+        }
+
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; (object)t != null; t = t.parentTransform)
+            {
+                if (ReferenceEquals(t, parent)) return true;
+            }
+            return false;
+        }
+
+        public int GetSiblingIndex()
+        {
+            return (object)parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
+        }
+
+        public void SetSiblingIndex(int index)
+        {
+            if ((object)parentTransform == null) return;
+            List<Transform> siblings = parentTransform.children;
+            siblings.Remove(this);
+            siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
+        }
+
+        public void SetAsFirstSibling()
+        {
+            SetSiblingIndex(0);
+        }
+
+        public void SetAsLastSibling()
+        {
+            SetSiblingIndex(int.MaxValue);
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return children.ToArray().GetEnumerator();
+        }
+    }
+
+    public sealed class RectTransform : Transform
+    {
+        private Vector2 minAnchor = new Vector2(0.5f, 0.5f);
+        private Vector2 maxAnchor = new Vector2(0.5f, 0.5f);
+        private Vector2 pivotPoint = new Vector2(0.5f, 0.5f);
+        private Vector2 size = new Vector2(100f, 100f);
+
+        internal override void CopyPose(Transform other)
+        {
+            base.CopyPose(other);
+            if (other is RectTransform r)
+            {
+                minAnchor = r.minAnchor;
+                maxAnchor = r.maxAnchor;
+                pivotPoint = r.pivotPoint;
+                size = r.size;
+            }
+        }
+
+        private Rect ParentRect
+        {
+            get { return parentTransform is RectTransform p ? p.rect : new Rect(0f, 0f, 0f, 0f); }
+        }
+
+        /// The point of the parent's rect that anchoredPosition is measured from.
+        private Vector2 AnchorReference
+        {
+            get
+            {
+                Rect p = ParentRect;
+                return new Vector2(p.x + p.width * (minAnchor.x + (maxAnchor.x - minAnchor.x) * pivotPoint.x),
+                                   p.y + p.height * (minAnchor.y + (maxAnchor.y - minAnchor.y) * pivotPoint.y));
+            }
+        }
+
+        public Vector2 anchoredPosition
+        {
+            get { return (Vector2)localPosition - AnchorReference; }
+            set
+            {
+                Vector2 p = value + AnchorReference;
+                localPosition = new Vector3(p.x, p.y, localPosition.z);
+            }
+        }
+
+        public Vector2 sizeDelta
+        {
+            get { return size; }
+            set { size = value; }
+        }
+
+        public Vector2 anchorMin
+        {
+            get { return minAnchor; }
+            set { Vector2 kept = anchoredPosition; minAnchor = value; anchoredPosition = kept; }
+        }
+
+        public Vector2 anchorMax
+        {
+            get { return maxAnchor; }
+            set { Vector2 kept = anchoredPosition; maxAnchor = value; anchoredPosition = kept; }
+        }
+
+        public Vector2 pivot
+        {
+            get { return pivotPoint; }
+            set { Vector2 kept = anchoredPosition; pivotPoint = value; anchoredPosition = kept; }
+        }
+
+        public Rect rect
+        {
+            get
+            {
+                Rect p = ParentRect;
+                float w = p.width * (maxAnchor.x - minAnchor.x) + size.x;
+                float h = p.height * (maxAnchor.y - minAnchor.y) + size.y;
+                return new Rect(-pivotPoint.x * w, -pivotPoint.y * h, w, h);
+            }
+        }
+
+        public Vector2 offsetMin
+        {
+            get { return anchoredPosition - Vector2.Scale(size, pivotPoint); }
+            set
+            {
+                Vector2 change = value - offsetMin;
+                size -= change;
+                anchoredPosition += Vector2.Scale(change, Vector2.one - pivotPoint);
+            }
+        }
+
+        public Vector2 offsetMax
+        {
+            get { return anchoredPosition + Vector2.Scale(size, Vector2.one - pivotPoint); }
+            set
+            {
+                Vector2 change = value - offsetMax;
+                size += change;
+                anchoredPosition += Vector2.Scale(change, pivotPoint);
+            }
+        }
+    }
+}
