@@ -3,3 +3,8 @@
 namespace Telretor.Tools { internal static class Namespace { } }
 namespace Telretor.Collections { internal static class Namespace { } }
 namespace Telretor.Systems { internal static class Namespace { } }
+namespace Telretor.Models { internal static class Namespace { } }
+namespace Telretor.Entities.Shortcuts { internal static class Namespace { } }
+namespace Telretor.Entities.Attributes { internal static class Namespace { } }
+namespace Telretor.Utils { internal static class Namespace { } }
+namespace Telretor.Utilities.Files { internal static class Namespace { } }

@@ -4,7 +4,6 @@ using KinematicCharacterController;
 using DG.Tweening;
 using Telretor.Application.Managers;
 using Telretor.Managers;
-using Telretor.Presentation;
 
 namespace Telretor.Application.Entities
 {

@@ -11,7 +11,7 @@ namespace Telretor.Application.Entities
     /// </summary>
     public class StoreElement : Node
     {
-        public Camera storeCamera;
+        public UnityEngine.Camera storeCamera;
         public Node background;
         public Node character;
         public Node hat;
