@@ -1,6 +1,7 @@
 using Telretor.Entities;
 using UnityEngine;
 using KinematicCharacterController;
+using Telretor.Extensions;
 using DG.Tweening;
 using Telretor.Application.Managers;
 using Telretor.Managers;

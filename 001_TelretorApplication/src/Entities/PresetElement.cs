@@ -1,6 +1,7 @@
 using Telretor.Application.Managers;
 using Telretor.Entities;
 using Telretor.Managers;
+using Telretor.Extensions;
 using UnityEngine;
 
 namespace Telretor.Application.Entities

@@ -59,7 +59,7 @@ namespace Telretor.Application.Entities
         /// <summary>
         /// Repaints only while the store is open; outside it the camera is not rendered.
         /// </summary>
-        protected void OnColorSkinChanged(Color color)
+        protected virtual void OnColorSkinChanged(Color color)
         {
             if (StatesManager.currentState == StatesManager.State.Store)
             {
@@ -67,7 +67,7 @@ namespace Telretor.Application.Entities
             }
         }
 
-        protected void OnColorHatChanged(Color color)
+        protected virtual void OnColorHatChanged(Color color)
         {
             if (StatesManager.currentState == StatesManager.State.Store)
             {

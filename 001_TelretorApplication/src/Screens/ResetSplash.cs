@@ -1,5 +1,6 @@
 using DG.Tweening;
 using Telretor.Entities;
+using Telretor.Application.Managers;
 using UnityEngine;
 
 namespace Telretor.Application.Screens

@@ -4,6 +4,7 @@ using Telretor.Entities;
 using Telretor.Platform;
 using DG.Tweening;
 using Telretor.Application.Managers;
+using Telretor.Application.Entities;
 
 namespace Telretor.Application.Screens
 {

@@ -103,6 +103,11 @@ namespace Telretor.Application.Settings
         public int storeSkinPrice;
         public int storeHatPrice;
         public int storeDancePrice;
+        /// <summary>
+        /// The colours that the store's pickers offer (ColorsManager); entry 0 is the default.
+        /// </summary>
+        public Color[] storeSkinColors;
+        public Color[] storeHatColors;
 
         [Header("Rewards")]
         public int multiplierReward;

@@ -142,12 +142,13 @@ namespace Telretor.Entities
         public float GetRotationY() => transform.localEulerAngles.y;
         public float GetRotationZ() => transform.localEulerAngles.z;
         public void SetRotation(Vector3 rotation) => transform.localEulerAngles = rotation;
+        public void SetRotation(double angle) => SetRotation(angle, angle, angle);
         public void SetRotation(double x, double y, double z) => transform.localEulerAngles = new Vector3((float)x, (float)y, (float)z);
         public void SetRotationX(double x) => SetRotation(x, GetRotationY(), GetRotationZ());
         public void SetRotationY(double y) => SetRotation(GetRotationX(), y, GetRotationZ());
         public void SetRotationZ(double z) => SetRotation(GetRotationX(), GetRotationY(), z);
 
-        public Vector3 GetScale() => transform.localScale;
+        public float GetScale() => transform.localScale.x;
         public float GetScaleX() => transform.localScale.x;
         public float GetScaleY() => transform.localScale.y;
         public float GetScaleZ() => transform.localScale.z;
