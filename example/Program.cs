@@ -106,6 +106,8 @@ namespace Telretor.Example
         /// </summary>
         private static void Look()
         {
+            if (CanvasManager.canvas == null) return;
+
             foreach (Transform child in CanvasManager.canvas.transform)
             {
                 if (!child.gameObject.activeInHierarchy || child.GetComponent<Presentation>() == null) continue;

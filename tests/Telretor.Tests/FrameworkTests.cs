@@ -15,14 +15,11 @@ namespace Telretor.Tests
     /// <summary>
     /// The framework's rules, each on a fresh stand-in engine with storage in memory.
     /// </summary>
-    [Collection("engine")]
     public class FrameworkTests
     {
         public FrameworkTests()
         {
-            EngineLoop.Reset();
-            PlayerPrefs.StandInFile = null;
-            PlayerPrefs.DeleteAll();
+            Engine.Fresh();
         }
 
         [Fact]

@@ -172,7 +172,7 @@ namespace Telretor.Application.Entities
         {
             // Index must be within the item list for the given type, or this throws.
             Mesh mesh = ItemsManager.GetStructure(type).items[index].data.GetMesh();
-            SkinnedMeshRenderer skinnedMeshRenderer = character.GetComponentInChildren<SkinnedMeshRenderer>();
+            SkinnedMeshRenderer skinnedMeshRenderer = character.GetComponentInChildren<SkinnedMeshRenderer>(true);
             // Keeps skinning updated even when the preview camera's bounds check would cull the
             // mesh.
             skinnedMeshRenderer.updateWhenOffscreen = true;

@@ -289,7 +289,7 @@ namespace Telretor.Entities
         public DG.Tweening.Tweener Move(double duration, double x) => Move(duration, x, GetPositionY(), GetPositionZ());
         public DG.Tweening.Tweener Move(double duration, double x, double y) => Move(duration, x, y, GetPositionZ());
         public DG.Tweening.Tweener Move(double duration, double x, double y, double z) => Move(duration, new Vector3((float)x, (float)y, (float)z));
-        public DG.Tweening.Tweener MoveBy(double duration, double x, double y, double z, bool local = true) => Move(duration, GetPosition() + new Vector3((float)x, (float)y, (float)z));
+        public DG.Tweening.Tweener MoveBy(double duration, double x, double y, double z, bool local = true) => transform.DOLocalMove(new Vector3((float)x, (float)y, (float)z), (float)duration).SetRelative();
 
         /// <summary>
         /// Turns to the angles; fast takes the shortest way, else the angles are followed as given.
