@@ -28,7 +28,8 @@ namespace Telretor.Example
                 var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0) continue;
                 Console.WriteLine("> " + line);
-                if (words[0] == "quit") break;
+                // As Unity does when the application quits, the preferences are written.
+                if (words[0] == "quit") { PlayerPrefs.Save(); break; }
 
                 try
                 {
