@@ -225,7 +225,7 @@ namespace Telretor.Application.Screens {
                 this.backButton.SetScale(0.0f);
                 this.backButton.Sequence(
                     this.backButton.Delay(delay, () => {
-                        this.claimButton.SetScale(0.8f);
+                        this.backButton.SetScale(0.8f);
                     }),
                     this.backButton.Scale(0.1f, 1).SetEase(DG.Tweening.Ease.OutSine));
             }
