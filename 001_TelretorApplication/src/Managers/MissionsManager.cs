@@ -27,6 +27,9 @@ namespace Telretor.Application.Managers
             // Pays rewards for missions completed in an earlier session, but only after Load has
             // filled the list.
             UpdateMissionsProgress();
+            // Kept now: the first Reset reloads the wallet from storage.
+            Save();
+            CounterManager.Save();
         }
 
         private static void Subscribe()
