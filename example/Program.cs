@@ -84,9 +84,11 @@ namespace Telretor.Example
                 var component = UnityEngine.Object.FindObjectOfType(type);
                 if (component == null) continue;
 
+                // A handler's missing trailing arguments (the event system's event data) are passed as null.
                 var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                    .First(candidate => candidate.Name == methodName && candidate.GetParameters().Length == arguments.Length);
-                var values = method.GetParameters().Select((parameter, i) => Convert(arguments[i], parameter.ParameterType)).ToArray();
+                    .Where(candidate => candidate.Name == methodName && candidate.GetParameters().Length >= arguments.Length)
+                    .OrderBy(candidate => candidate.GetParameters().Length).First();
+                var values = method.GetParameters().Select((parameter, i) => i < arguments.Length ? Convert(arguments[i], parameter.ParameterType) : null).ToArray();
                 method.Invoke(component, values);
                 return;
             }
