@@ -122,14 +122,17 @@ namespace Telretor.Application.Managers {
 							Telretor.Application.Events.OnReset();
 						}
 						Telretor.Application.Events.OnMenu();
+						Telretor.Platform.Ad.OnMenu(result => { });
 					} break;
 					case State.Game: {
 						Events.OnGameShowed();
 						Telretor.Application.Events.OnGame();
+						Telretor.Platform.Ad.OnGame(result => { });
 					} break;
 					case State.Finish: {
 						Events.OnGameShowed();
 						Telretor.Application.Events.OnFinish();
+						Telretor.Platform.Ad.OnFinish(result => { });
 					} break;
 					case State.Complete: {
 						Telretor.Application.Events.OnComplete();
