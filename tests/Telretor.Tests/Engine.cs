@@ -25,6 +25,17 @@ namespace Telretor.Tests
             }
             PlayerPrefs.StandInFile = null;
             PlayerPrefs.DeleteAll();
+
+            // What a new process would read afresh: the states and switches kept in static fields.
+            Platform.Settings.Initialize();
+            Application.Managers.StatesManager.currentState = Application.Managers.StatesManager.previousState = Application.Managers.StatesManager.State.None;
+            Music.state = Music.State.Enabled;
+            Sound.state = Sound.State.Enabled;
+            Vibration.state = Vibration.State.Enabled;
+            Platform.Ad.state = Platform.Ad.State.Enabled;
+            Platform.Ad.times = default;
+            Billing.Store.paid = false;
+            AdNetwork.Network.Hide(AdNetwork.Format.Banner);
         }
 
         /// <summary>

@@ -10,13 +10,8 @@ using Object = UnityEngine.Object;
 
 namespace Telretor.Tests
 {
-    public class MenuTests : IDisposable
+    public class MenuTests
     {
-        // The states are static: each test here starts, and leaves the next one, with none.
-        public MenuTests() => Dispose();
-
-        public void Dispose() => StatesManager.currentState = StatesManager.previousState = StatesManager.State.None;
-
         static string[] Texts<T>() where T : Component
         {
             return Object.FindObjectOfType<T>().GetComponentsInChildren<UnityEngine.UI.Text>()
@@ -71,7 +66,6 @@ namespace Telretor.Tests
             PlayerPrefs.StandInFile = file;
             PlayerPrefs.Save();
             Engine.Fresh();
-            Dispose();
             PlayerPrefs.StandInFile = file;
             File.Delete(file);
             new GameObject("application").AddComponent<ApplicationManager>();

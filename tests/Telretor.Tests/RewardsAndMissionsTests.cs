@@ -10,13 +10,8 @@ using MissionType = Telretor.Application.Managers.MissionsManager.MissionType;
 
 namespace Telretor.Tests
 {
-    public class RewardsAndMissionsTests : IDisposable
+    public class RewardsAndMissionsTests
     {
-        // The states are static: each test here starts, and leaves the next one, with none.
-        public RewardsAndMissionsTests() => Dispose();
-
-        public void Dispose() => StatesManager.currentState = StatesManager.previousState = StatesManager.State.None;
-
         /// <summary>
         /// A later start: what an earlier session saved, then the game starts as the host starts it.
         /// </summary>

@@ -19,38 +19,17 @@ namespace Telretor.Tests
     /// <summary>
     /// The settings screen, the platform behind it, the ads at the game's states, and the background.
     /// </summary>
-    public class SettingsTests : IDisposable
+    public class SettingsTests
     {
         private readonly List<Ad.Type> shown = new List<Ad.Type>();
 
         /// <summary>
-        /// The game on its menu (the stand-in's banner taken down, as a restart does), with the
-        /// settings and ads at their first-start values: they live in static fields read once
-        /// (so does the state, and a start into the state already held raises nothing).
+        /// The game on its menu, every shown ad recorded.
         /// </summary>
         public SettingsTests()
         {
-            AdNetwork.Network.Hide(AdNetwork.Format.Banner);
-            StatesManager.currentState = StatesManager.State.None;
             Engine.StartGame();
-            Defaults();
-            Ad.times.interstitial = 0;
             Telretor.Events.AdShowed += type => shown.Add(type);
-        }
-
-        public void Dispose()
-        {
-            Defaults();
-            StatesManager.currentState = StatesManager.State.None;
-        }
-
-        private static void Defaults()
-        {
-            if (Music.state != Music.State.Enabled) Music.ChangeState(Music.State.Enabled);
-            if (Sound.state != Sound.State.Enabled) Sound.ToggleState();
-            if (Vibration.state != Vibration.State.Enabled) Vibration.ToggleState();
-            Ad.state = Ad.State.Enabled;
-            Billing.Store.paid = false;
         }
 
         private static Settings OpenSettings()
