@@ -28,12 +28,16 @@ namespace Telretor.Application.Entities
             base.Subscribe();
 
             Events.CharacterFlipped += OnCharacterFlipped;
+            Events.CharacterSkinChanged += SetSkin;
+            Events.CharacterHatChanged += SetHat;
         }
         public override void Unsubscribe()
         {
             base.Unsubscribe();
 
             Events.CharacterFlipped -= OnCharacterFlipped;
+            Events.CharacterSkinChanged -= SetSkin;
+            Events.CharacterHatChanged -= SetHat;
         }
 
         #endregion
@@ -45,6 +49,10 @@ namespace Telretor.Application.Entities
             base.OnReset();
 
             spikedBallsContainer.ClearBalls();
+
+            // The player wears the skin and hat selected in the store.
+            SetSkin();
+            SetHat();
 
             isBoosting = false;
             levelProgress = 0;

@@ -16,6 +16,7 @@ namespace Telretor.Application.Managers
             typeof(UpdatesManager),
             typeof(CombineManager),
             typeof(ItemsManager),
+            typeof(ColorsManager),
             typeof(CounterManager),
             typeof(MissionsManager),
             typeof(LevelsManager),

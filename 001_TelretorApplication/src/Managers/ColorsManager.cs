@@ -11,6 +11,26 @@ namespace Telretor.Application.Managers {
 	/// </summary>
 	public static class ColorsManager {
 		/// <summary>
+		/// The shared "Player" and "Hats" materials, which the player and the revive screen wear,
+		/// hold the saved colours from the start and follow each pick.
+		/// </summary>
+		public static void Initialize() {
+			OnColorSkinChanged(GetSavedColor(ItemsManager.ItemType.Skin));
+			OnColorHatChanged(GetSavedColor(ItemsManager.ItemType.Hat));
+
+			Telretor.Application.Events.ColorSkinChanged += OnColorSkinChanged;
+			Telretor.Application.Events.ColorHatChanged += OnColorHatChanged;
+		}
+
+		private static void OnColorSkinChanged(Color color) {
+			MaterialsManager.GetMaterialByName("Player").SetColor(color);
+		}
+
+		private static void OnColorHatChanged(Color color) {
+			MaterialsManager.GetMaterialByName("Hats").SetColor(color);
+		}
+
+		/// <summary>
 		/// Entry 0 is the default colour. Types without a picker have no colours.
 		/// </summary>
 		public static Color[] GetDefinedColors(ItemsManager.ItemType type) {
