@@ -28,7 +28,8 @@ namespace Telretor.Example
                 var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0) continue;
                 Console.WriteLine("> " + line);
-                if (words[0] == "quit") break;
+                // As Unity does when the application quits, the preferences are written.
+                if (words[0] == "quit") { PlayerPrefs.Save(); break; }
 
                 try
                 {
@@ -96,6 +97,7 @@ namespace Telretor.Example
 
         private static object Convert(string word, Type type)
         {
+            if (word == "null") return null;
             if (type.IsEnum) return Enum.Parse(type, word, true);
             if (type == typeof(string)) return word;
             return System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
