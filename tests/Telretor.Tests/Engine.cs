@@ -25,6 +25,8 @@ namespace Telretor.Tests
             }
             PlayerPrefs.StandInFile = null;
             PlayerPrefs.DeleteAll();
+            // A new process starts in no state, so that the first change to the menu happens.
+            Telretor.Application.Managers.StatesManager.currentState = Telretor.Application.Managers.StatesManager.State.None;
         }
 
         /// <summary>
