@@ -99,6 +99,7 @@ namespace Telretor.Example
 
         private static object Convert(string word, Type type)
         {
+            if (word == "null") return null;
             if (type.IsEnum) return Enum.Parse(type, word, true);
             if (type == typeof(string)) return word;
             return System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
