@@ -116,7 +116,7 @@ namespace Telretor.Application.Entities
         /// </summary>
         public void SetPlace(int place)
         {
-            var placeString = place.ToString() + Math.Position(place);
+            var placeString = (place + 1).ToString() + Math.Position(place + 1);
 
             if(!placeText.GetText().Equals(placeString))
             {

@@ -232,7 +232,7 @@ namespace Telretor.Application.Screens {
 
         protected virtual void UpdateProgress() {
             // The place number is followed by the suffix from Math.Position for that same place.
-            textPlace.SetData(string.Format("{0}{1}", PlayerManager.player.GetPlace(), Math.Position(PlayerManager.player.GetPlace())));
+            textPlace.SetData(string.Format("{0}{1}", PlayerManager.player.GetPlace() + 1, Math.Position(PlayerManager.player.GetPlace() + 1)));
             foreground.SetProgress(PlayerManager.player.GetLevelProgress());
         }
 

@@ -264,7 +264,7 @@ namespace Telretor.Application.Screens
             {
                 case LevelsManager.GameMode.Normal:
 
-                    int plase = CharactersManager.GetCharacterPlase(PlayerManager.player);
+                    int plase = CharactersManager.GetCharacterPlase(PlayerManager.player) + 1;
 
                     // Clamped to 0-99 so a lost race never reads 100. 0.456 shows as "46".
                     this.text11.SetData(string.Format("{0:0}", Mathf.Clamp(PlayerManager.player.GetLevelProgress() * 100, 0, 99)));
