@@ -14,10 +14,12 @@ namespace Telretor.Application.Managers
         /// <summary>
         /// Ordered by place: index 0 is the leader.
         /// </summary>
-        static List<Character> characters = new List<Character>();
+        static List<Character> characters;
 
         public static void Initialize()
         {
+            characters = new List<Character>();
+
             Subscribe();
         }
 
