@@ -23,7 +23,6 @@ namespace Telretor.Tests
                     if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
                 }
             }
-            Telretor.Application.Managers.StatesManager.currentState = Telretor.Application.Managers.StatesManager.State.None;
             PlayerPrefs.StandInFile = null;
             PlayerPrefs.DeleteAll();
 
