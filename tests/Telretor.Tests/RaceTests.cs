@@ -135,6 +135,22 @@ namespace Telretor.Tests
         }
 
         [Fact]
+        public void TheDoubleRewardAdOnCompletePaysTheMultipliedCoins()
+        {
+            StartRace();
+            var coin = PoolsManager.GetPoolActiveElements<Coin>().First();
+            Message(player, "OnCollisionEnter", new Collision(coin.GetComponent<Collider>()));
+            ReachFinish(player);
+            PassDailyReward();
+
+            var expected = CounterManager.values.currencyGame * SettingsManager.application.multiplierReward;
+            Active<Complete>().OnDoubleRewardButtonClicked();
+            RunUntil(State.Menu);
+            Assert.True(expected > 1);
+            Assert.Equal(expected, CounterManager.values.currency);
+        }
+
+        [Fact]
         public void FinishingSecondLosesWithThePlaceShownAndSkippingTheRaceRaisesTheLevel()
         {
             StartRace();

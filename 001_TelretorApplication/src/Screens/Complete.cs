@@ -129,7 +129,7 @@ namespace Telretor.Application.Screens {
 		public virtual void OnDoubleRewardButtonClicked () {
             // Only Success grants coins and Fail shakes the button. Any other result leaves the
             // panel unchanged.
-            Ad.Show(Ad.Type.Interstitial, result => {
+            Ad.Show(Ad.Type.Incentivized, result => {
                 switch (result) {
                     case Ad.Result.Succeed: {
                         Events.OnCoinsParticle(this.spawnPosition.GetPosition());
