@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -44,8 +45,38 @@ namespace Telretor.Tests
         public static void StartGame()
         {
             Fresh();
+            Launch();
+        }
+
+        public static void Launch()
+        {
             new GameObject("application").AddComponent<Telretor.Application.Managers.ApplicationManager>();
             EngineLoop.Run(3);
+        }
+
+        /// <summary>
+        /// Quits as Unity does (the preferences are written) and starts again from the written file.
+        /// </summary>
+        public static void Restart()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            PlayerPrefs.StandInFile = file;
+            PlayerPrefs.Save();
+            Fresh();
+            PlayerPrefs.StandInFile = file;
+            File.Delete(file);
+            Launch();
+        }
+
+        /// <summary>
+        /// A finger down on the screen for a second, then up.
+        /// </summary>
+        public static void Tap()
+        {
+            Input.StandInPointer(true, new Vector2(540, 900));
+            EngineLoop.Run(1);
+            Input.StandInPointer(false, new Vector2(540, 900));
+            EngineLoop.RunFrame();
         }
     }
 }

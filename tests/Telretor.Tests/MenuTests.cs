@@ -28,9 +28,7 @@ namespace Telretor.Tests
         /// </summary>
         static void LoseRace(bool skip)
         {
-            Input.StandInPointer(true, new Vector2(540, 900));
-            EngineLoop.Run(1);
-            Input.StandInPointer(false, new Vector2(540, 900));
+            Engine.Tap();
             for (var i = 0; i < 60 && Object.FindObjectOfType<Revive>() == null; i++) EngineLoop.Run(0.5f);
             Object.FindObjectOfType<Revive>().OnSkipButtonClick();
             EngineLoop.Run(3);
@@ -54,7 +52,6 @@ namespace Telretor.Tests
         [Fact]
         public void TheModeSwitchHidesTheStripAndIsKeptOverARestart()
         {
-            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
             Engine.StartGame();
             EngineLoop.Run(1.5f);
             Object.FindObjectOfType<Menu>().OnModeSwitchButtonClicked();
@@ -63,13 +60,7 @@ namespace Telretor.Tests
             Assert.Equal(new[] { "ENDLESS MODE", "BEST: 0" }, Texts<Menu>());
             Assert.Null(Object.FindObjectOfType<Levels>());
 
-            PlayerPrefs.StandInFile = file;
-            PlayerPrefs.Save();
-            Engine.Fresh();
-            PlayerPrefs.StandInFile = file;
-            File.Delete(file);
-            new GameObject("application").AddComponent<ApplicationManager>();
-            EngineLoop.Run(3);
+            Engine.Restart();
 
             Assert.Equal(LevelsManager.GameMode.Endless, LevelsManager.GetGameMode());
             Assert.Equal(new[] { "ENDLESS MODE", "BEST: 0" }, Texts<Menu>());

@@ -19,8 +19,7 @@ namespace Telretor.Tests
         {
             Engine.Fresh();
             saved();
-            new GameObject("application").AddComponent<Telretor.Application.Managers.ApplicationManager>();
-            EngineLoop.Run(3);
+            Engine.Launch();
         }
 
         /// <summary>
@@ -51,14 +50,6 @@ namespace Telretor.Tests
         private static void Press(Action handler)
         {
             handler();
-            EngineLoop.RunFrame();
-        }
-
-        private static void Touch()
-        {
-            Input.StandInPointer(true, new Vector2(540, 900));
-            EngineLoop.Run(1);
-            Input.StandInPointer(false, new Vector2(540, 900));
             EngineLoop.RunFrame();
         }
 
@@ -122,11 +113,11 @@ namespace Telretor.Tests
             EngineLoop.Run(2);
 
             // A fall, a revive by the ad, a second fall: one game, and the missions after it.
-            Touch();
+            Engine.Tap();
             EngineLoop.Run(3);
             Press(Active<Revive>().OnReviveButtonClick);
             EngineLoop.Run(3);
-            Touch();
+            Engine.Tap();
             EngineLoop.Run(6);
             Assert.Equal(StatesManager.State.Missions, StatesManager.currentState);
             var missions = MissionsManager.GetMissions();

@@ -52,10 +52,8 @@ namespace Telretor.Tests
         /// </summary>
         private static void RaceToFinish()
         {
-            Input.StandInPointer(true, new Vector2(500, 500));
-            EngineLoop.Run(0.5f);
-            Input.StandInPointer(false, new Vector2(500, 500));
-            EngineLoop.Run(2);
+            Engine.Tap();
+            EngineLoop.Run(1.5f);
             Object.FindObjectOfType<Revive>().OnSkipButtonClick();
             EngineLoop.Run(2);
         }

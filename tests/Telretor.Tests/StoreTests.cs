@@ -27,21 +27,6 @@ namespace Telretor.Tests
             EngineLoop.Run(2);
         }
 
-        /// <summary>
-        /// Quits as Unity does (the preferences are written) and starts again from the written file.
-        /// </summary>
-        private static void Restart()
-        {
-            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            PlayerPrefs.StandInFile = file;
-            PlayerPrefs.Save();
-            Engine.Fresh();
-            PlayerPrefs.StandInFile = file;
-            new GameObject("application").AddComponent<Telretor.Application.Managers.ApplicationManager>();
-            EngineLoop.Run(3);
-            File.Delete(file);
-        }
-
         private static ItemsManager.Data.ItemStructure Skins => ItemsManager.GetStructure(ItemType.Skin);
 
         private static string PlayerSkin => PlayerManager.player.CharacterRenderer.GetComponent<SkinnedMeshRenderer>().sharedMesh.name;
@@ -82,7 +67,7 @@ namespace Telretor.Tests
             BackToMenu(store);
             Assert.Equal("Skin" + bought.index, PlayerSkin);
 
-            Restart();
+            Engine.Restart();
             Assert.Equal(Item.State.UnLocked, Skins.items[bought.index].itemState);
             Assert.Equal(bought.index, Skins.currentIndex);
             Assert.Equal("Skin" + bought.index, PlayerSkin);
@@ -223,7 +208,7 @@ namespace Telretor.Tests
             Assert.Equal(picked, defined[PlayerPrefs.GetInt("colors.color.Skin")]);
             Assert.Equal(picked, MaterialsManager.GetMaterialByName("Player").GetColor("_BaseColor"));
 
-            Restart();
+            Engine.Restart();
             Assert.Equal(picked, PlayerManager.player.CharacterRenderer.sharedMaterial.GetColor("_BaseColor"));
             Assert.Equal(ColorsManager.GetDefinedColors(ItemType.Hat)[0], MaterialsManager.GetMaterialByName("Hats").GetColor("_BaseColor"));
         }
