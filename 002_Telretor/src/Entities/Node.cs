@@ -30,7 +30,6 @@ namespace Telretor.Entities
 
         protected Pool pool;
         protected int poolIndex = -1;
-        private bool hiddenInHierarchy;
         private readonly List<Tween> tweens = new List<Tween>();
 
         #region Lifecycle
@@ -121,8 +120,12 @@ namespace Telretor.Entities
         public Node GetParent() => transform.parent == null ? null : transform.parent.GetComponent<Node>();
         public void SetName(string name) => gameObject.name = name;
         public string GetName() => gameObject.name;
-        public void HideInHierarchy() => hiddenInHierarchy = true;
-        public void ShowInHierarchy() => hiddenInHierarchy = false;
+
+        /// <summary>
+        /// The hierarchy is the editor's window; the player has none, so there is nothing to hide.
+        /// </summary>
+        public void HideInHierarchy() { }
+        public void ShowInHierarchy() { }
         #endregion
 
         #region Transform
