@@ -87,7 +87,7 @@ namespace UnityEngine
     {
         public Shader shader;
         public int renderQueue = 2000;
-        [NonSerialized] private Dictionary<string, object> values = new Dictionary<string, object>();
+        [NonSerialized] private MaterialPropertyBlock values = new MaterialPropertyBlock();
         [NonSerialized] private HashSet<string> disabledPasses = new HashSet<string>();
         [NonSerialized] internal Renderer instanceOwner;
 
@@ -105,24 +105,24 @@ namespace UnityEngine
             name = source.name;
             shader = source.shader;
             renderQueue = source.renderQueue;
-            values = new Dictionary<string, object>(source.Values);
+            Values.CopyFrom(source.Values);
             disabledPasses = new HashSet<string>(source.Passes);
         }
 
-        private Dictionary<string, object> Values { get { return values ?? (values = new Dictionary<string, object>()); } }
+        private MaterialPropertyBlock Values { get { return values ?? (values = new MaterialPropertyBlock()); } }
         private HashSet<string> Passes { get { return disabledPasses ?? (disabledPasses = new HashSet<string>()); } }
 
         // The project's shaders are the Universal pipeline's, whose main colour and texture are these.
         public Color color { get { return GetColor("_BaseColor"); } set { SetColor("_BaseColor", value); } }
         public Texture mainTexture { get { return GetTexture("_BaseMap"); } set { SetTexture("_BaseMap", value); } }
 
-        public bool HasProperty(string name) { return Values.ContainsKey(name); }
-        public void SetColor(string name, Color value) { Values[name] = value; }
-        public Color GetColor(string name) { object v; return Values.TryGetValue(name, out v) && v is Color ? (Color)v : default(Color); }
-        public void SetFloat(string name, float value) { Values[name] = value; }
-        public float GetFloat(string name) { object v; return Values.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-        public void SetTexture(string name, Texture value) { Values[name] = value; }
-        public Texture GetTexture(string name) { object v; return Values.TryGetValue(name, out v) ? v as Texture : null; }
+        public bool HasProperty(string name) { return Values.values.ContainsKey(name); }
+        public void SetColor(string name, Color value) { Values.SetColor(name, value); }
+        public Color GetColor(string name) { return Values.GetColor(name); }
+        public void SetFloat(string name, float value) { Values.SetFloat(name, value); }
+        public float GetFloat(string name) { return Values.GetFloat(name); }
+        public void SetTexture(string name, Texture value) { Values.SetTexture(name, value); }
+        public Texture GetTexture(string name) { return Values.GetTexture(name); }
 
         public void SetShaderPassEnabled(string passName, bool enabled)
         {
