@@ -135,6 +135,23 @@ namespace Telretor.Tests
         }
 
         [Fact]
+        public void TheWinnerDancesTheDanceSelectedInTheStore()
+        {
+            Engine.StartGame();
+            ItemsManager.GetStructure(ItemsManager.ItemType.Emotion).UnlockItem(2);
+            Active<Menu>().OnStoreButtonClicked();
+            EngineLoop.Run(1);
+            Active<Store>().OnStoreDanceSelectButtonClicked(2);
+            Active<Store>().OnBackButtonClicked();
+            EngineLoop.Run(2);
+            Touch();
+            Release();
+
+            ReachFinish(player);
+            Assert.Equal("dance_2", player.animator.StandInState);
+        }
+
+        [Fact]
         public void TheDoubleRewardAdOnCompletePaysTheMultipliedCoins()
         {
             StartRace();

@@ -127,18 +127,22 @@ namespace Telretor.Tests
         }
 
         [Fact]
-        public void CloseReturnsToTheScreenThatOpenedSettings()
+        public void CloseReturnsToTheScreenThatOpenedSettingsAndAReturnToFinishIsNoNewRaceEnd()
         {
             OpenSettings().OnCloseButtonClicked();
             EngineLoop.Run(1);
             Assert.Equal(StatesManager.State.Menu, StatesManager.currentState);
 
             RaceToFinish();
-            Object.FindObjectOfType<Finish>().OnSettingsButtonClicked();
-            EngineLoop.Run(1);
-            Object.FindObjectOfType<Settings>().OnCloseButtonClicked();
-            EngineLoop.Run(1);
-            Assert.Equal(StatesManager.State.Finish, StatesManager.currentState);
+            for (int visit = 0; visit < 2; visit++)
+            {
+                Object.FindObjectOfType<Finish>().OnSettingsButtonClicked();
+                EngineLoop.Run(1);
+                Object.FindObjectOfType<Settings>().OnCloseButtonClicked();
+                EngineLoop.Run(1);
+                Assert.Equal(StatesManager.State.Finish, StatesManager.currentState);
+            }
+            Assert.DoesNotContain(Ad.Type.Interstitial, shown);
         }
 
         [Fact]

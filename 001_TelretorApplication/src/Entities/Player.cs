@@ -30,6 +30,7 @@ namespace Telretor.Application.Entities
             Events.CharacterFlipped += OnCharacterFlipped;
             Events.CharacterSkinChanged += SetSkin;
             Events.CharacterHatChanged += SetHat;
+            Events.CharacterDanceChanged += SetDance;
         }
         public override void Unsubscribe()
         {
@@ -38,6 +39,7 @@ namespace Telretor.Application.Entities
             Events.CharacterFlipped -= OnCharacterFlipped;
             Events.CharacterSkinChanged -= SetSkin;
             Events.CharacterHatChanged -= SetHat;
+            Events.CharacterDanceChanged -= SetDance;
         }
 
         #endregion
@@ -50,9 +52,10 @@ namespace Telretor.Application.Entities
 
             spikedBallsContainer.ClearBalls();
 
-            // The player wears the skin and hat selected in the store.
+            // The player wears the skin and hat selected in the store, and dances its dance.
             SetSkin();
             SetHat();
+            SetDance();
 
             isBoosting = false;
             levelProgress = 0;
@@ -148,6 +151,11 @@ namespace Telretor.Application.Entities
             // Revive states instead.
             if (previousState == CharacterState.Fall && GetState() == CharacterState.Run)
                 Events.OnPlayerFallFinished();
+        }
+
+        protected virtual void SetDance(int index = -1)
+        {
+            victoryAnimName = ItemsManager.GetStructure(ItemsManager.ItemType.Emotion).currentItem.data.GetAnimation();
         }
 
         #endregion

@@ -132,7 +132,9 @@ namespace Telretor.Application.Managers {
 					case State.Finish: {
 						Events.OnGameShowed();
 						Telretor.Application.Events.OnFinish();
-						Telretor.Platform.Ad.OnFinish(result => { });
+						if (previousState != State.Settings) {
+							Telretor.Platform.Ad.OnFinish(result => { });
+						}
 					} break;
 					case State.Complete: {
 						Telretor.Application.Events.OnComplete();
