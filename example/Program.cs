@@ -19,7 +19,8 @@ namespace Telretor.Example
         public static void Main(string[] args)
         {
             PlayerPrefs.StandInFile = args.Length > 0 ? args[0] : "telretor.prefs";
-            new GameObject("application").AddComponent<Application.Managers.ApplicationManager>();
+            // The scene object: the application, and the events that the native plug-ins send their answers to.
+            new GameObject("application", typeof(Events), typeof(Application.Managers.ApplicationManager));
             EngineLoop.RunFrame();
 
             string line;

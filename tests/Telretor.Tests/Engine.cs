@@ -50,7 +50,7 @@ namespace Telretor.Tests
 
         public static void Launch()
         {
-            new GameObject("application").AddComponent<Telretor.Application.Managers.ApplicationManager>();
+            new GameObject("application", typeof(Telretor.Events), typeof(Telretor.Application.Managers.ApplicationManager));
             EngineLoop.Run(3);
         }
 

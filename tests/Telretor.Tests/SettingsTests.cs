@@ -93,12 +93,13 @@ namespace Telretor.Tests
         }
 
         [Fact]
-        public void NoAdsIsRefusedUnpaidAndAdsStayOn()
+        public void NoAdsIsRefusedAndFoundByNoRestoreUnpaidAndAdsStayOn()
         {
             var settings = OpenSettings();
             Assert.Equal("$2.99", settings.noAds.GetComponent<ButtonNoAds>().cost.GetText());
 
             settings.OnNoAdsButtonClicked();
+            settings.OnRestorePurchasesButtonClicked();
 
             Assert.Equal(Ad.State.Enabled, Ad.state);
             Assert.True(settings.noAds.gameObject.activeSelf);
@@ -114,6 +115,15 @@ namespace Telretor.Tests
             Assert.Equal(Ad.State.Disabled, Ad.state);
             Assert.Equal((int)Ad.State.Disabled, StorageManager.GetInt("states.ad"));
             Assert.False(settings.noAds.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ARestoreOfThePaidNoAdsTurnsAdsOff()
+        {
+            Billing.Store.paid = true;
+            OpenSettings().OnRestorePurchasesButtonClicked();
+
+            Assert.Equal(Ad.State.Disabled, Ad.state);
         }
 
         [Fact]
@@ -213,6 +223,19 @@ namespace Telretor.Tests
 
             Assert.Equal(new[] { Ad.Type.Incentivized }, shown);
             Assert.Equal(new[] { Ad.Result.None, Ad.Result.None, Ad.Result.Showed, Ad.Result.Succeed, Ad.Result.Hidden }, results);
+        }
+
+        [Fact]
+        public void OfflineAnAdFailsAndHidesWithoutShowing()
+        {
+            UnityEngine.Application.internetReachability = NetworkReachability.NotReachable;
+            var results = new List<Ad.Result>();
+
+            Ad.Show(Ad.Type.Incentivized, results.Add);
+            EngineLoop.Run(1);
+
+            Assert.Empty(shown);
+            Assert.Equal(new[] { Ad.Result.Failed, Ad.Result.Hidden }, results);
         }
 
         [Fact]

@@ -12,11 +12,11 @@ namespace Telretor.Platform
         }
 
         /// <summary>
-        /// The stand-in phone is always online.
+        /// None while the phone has no connection.
         /// </summary>
         public static Type Status()
         {
-            return Type.Available;
+            return UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable ? Type.None : Type.Available;
         }
     }
 }

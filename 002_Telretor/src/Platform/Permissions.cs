@@ -3,7 +3,7 @@ using Consent = global::Privacy.Consent;
 namespace Telretor.Platform
 {
     /// <summary>
-    /// The privacy-consent settings (not available on the stand-in unless a test sets it).
+    /// The privacy-consent settings, where the phone's consent SDK offers them.
     /// </summary>
     public static class Permissions
     {

@@ -5,9 +5,9 @@ using Store = global::Billing.Store;
 namespace Telretor.Platform
 {
     /// <summary>
-    /// In-app purchases through the billing store. Store answers are raised as the `Purchase*` and
-    /// `Restore*` events (short product ids, without the "bundle." prefix), and those events fill
-    /// `purchases` and answer the pending callback.
+    /// In-app purchases through the billing store. The store answers by message to the object that
+    /// holds `Events`, which raises them as the `Purchase*` and `Restore*` events (short product ids,
+    /// without the "bundle." prefix); those events fill `purchases` and answer the pending callback.
     /// </summary>
     public static class Purchases
     {
@@ -38,13 +38,7 @@ namespace Telretor.Platform
         {
             Subscribe();
 
-            Store.Connect(Settings.GetApplicationBundle(), products =>
-            {
-                foreach (var product in products)
-                {
-                    Events.OnPurchaseAvailable(ShortId(product.id), product.title, product.price);
-                }
-            });
+            Store.Connect(Settings.GetApplicationBundle(), UnityEngine.Object.FindObjectOfType<Events>().name);
         }
 
         private static void Subscribe()
@@ -60,11 +54,7 @@ namespace Telretor.Platform
         {
             purchaseAction = action;
 
-            Store.Buy(Settings.GetApplicationBundle() + "." + id, paid =>
-            {
-                if (paid) Events.OnPurchaseSucceed();
-                else Events.OnPurchaseFailed();
-            });
+            Store.Buy(Settings.GetApplicationBundle() + "." + id);
         }
 
         /// <summary>
@@ -74,20 +64,7 @@ namespace Telretor.Platform
         {
             restoreAction = action;
 
-            Store.Restore(Settings.GetApplicationBundle(), ids =>
-            {
-                if (ids.Count == 0) Events.OnRestoreFailed();
-
-                foreach (var id in ids)
-                {
-                    Events.OnRestoreSucceed(ShortId(id));
-                }
-            });
-        }
-
-        private static string ShortId(string id)
-        {
-            return id.Replace(Settings.GetApplicationBundle() + ".", "");
+            Store.Restore(Settings.GetApplicationBundle());
         }
 
         private static void OnPurchaseAvailable(string id, string title, string price)

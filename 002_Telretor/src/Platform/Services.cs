@@ -4,7 +4,7 @@ using Leaderboards = global::GameServices.Leaderboards;
 namespace Telretor.Platform
 {
     /// <summary>
-    /// The platform's game services: leaderboards (the player is not signed in on the stand-in).
+    /// The platform's game services: leaderboards, shown and reported while the player is signed in.
     /// </summary>
     public static class Services
     {

@@ -149,6 +149,7 @@ namespace UnityEngine
             PlayerPrefs.ClearMemory();
             Resources.ClearCache();
             Application.focused = true;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
 
         internal static void AddRunning(MonoBehaviour mb)

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.GameObject (the engine is absent): components, a real hierarchy through Transform, activity, tags, layers.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -85,6 +86,26 @@ namespace UnityEngine
             if (selfActive == value) return;
             selfActive = value;
             EngineLoop.RefreshTree(this);
+        }
+
+        /// The active object of that name.
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject go in EngineLoop.objects)
+            {
+                if (!go.destroyed && go.activeInHierarchy && go.name == name) return go;
+            }
+            return null;
+        }
+
+        /// Calls the method of that name with the value on each script of the object that has it.
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (Component c in components.ToArray())
+            {
+                MethodInfo m = c is MonoBehaviour ? Messages.Find(c.GetType(), methodName, value.GetType()) : null;
+                if (m != null) m.Invoke(c, new[] { value });
+            }
         }
 
         public T AddComponent<T>() where T : Component

@@ -63,6 +63,12 @@ namespace UnityEngine
         LinuxEditor = 16
     }
 
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaLocalAreaNetwork = 2
+    }
+
     public static class Application
     {
         internal static bool focused = true;
@@ -96,6 +102,9 @@ namespace UnityEngine
         {
             get { return "1.0"; }
         }
+
+        // Reachable unless a test sets it.
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static int targetFrameRate { get; set; } = -1;
 

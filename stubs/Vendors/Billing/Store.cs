@@ -1,50 +1,46 @@
-// Stand-in for the phone's billing store (in-app purchases): lists its catalogue; answers unpaid (purchase
-// fails, restore finds nothing) unless a test sets `paid`.
+// Stand-in for the phone's billing store (in-app purchases): as the native store does, it answers by
+// "OnPurchase" / "OnRestore" messages to the object that it is given. It lists its catalogue and answers
+// unpaid (purchase fails, restore finds nothing) unless a test sets `paid`.
 using System;
-using System.Collections.Generic;
+using UnityEngine;
 
 namespace Billing
 {
     public static class Store
     {
-        public class Product
-        {
-            public string id;
-            public string title;
-            public string price;
-        }
-
         // Only tests set this: then purchases succeed and restore finds every product.
         public static bool paid;
 
         // The store's catalogue by short product name; the products' full ids are "<bundle>.<name>".
         private static readonly string[][] catalogue = { new[] { "noads", "No Ads", "$2.99" } };
 
-        public static void Connect(string bundle, Action<List<Product>> onProducts)
+        private static string receiver;
+
+        public static void Connect(string bundle, string receiverObject)
         {
-            var products = new List<Product>();
+            receiver = receiverObject;
             foreach (var item in catalogue)
             {
-                products.Add(new Product { id = bundle + "." + item[0], title = item[1], price = item[2] });
+                Send("OnPurchase", "Available|" + bundle + "." + item[0] + "|" + item[1] + "|" + item[2]);
             }
-            onProducts(products);
         }
 
-        public static void Buy(string productId, Action<bool> onResult)
+        public static void Buy(string productId)
         {
             Console.WriteLine("Billing: purchase " + productId + (paid ? " paid" : " failed (unpaid)"));
-            onResult(paid);
+            Send("OnPurchase", paid ? "Succeed" : "Failed");
         }
 
-        public static void Restore(string bundle, Action<List<string>> onRestored)
+        public static void Restore(string bundle)
         {
-            var restored = new List<string>();
-            if (paid)
-            {
-                foreach (var item in catalogue) restored.Add(bundle + "." + item[0]);
-            }
-            Console.WriteLine("Billing: restore found " + restored.Count);
-            onRestored(restored);
+            Console.WriteLine("Billing: restore found " + (paid ? catalogue.Length : 0));
+            if (!paid) Send("OnRestore", "Failed");
+            else foreach (var item in catalogue) Send("OnRestore", "Succeed|" + bundle + "." + item[0]);
+        }
+
+        private static void Send(string method, string message)
+        {
+            GameObject.Find(receiver).SendMessage(method, message);
         }
     }
 }
