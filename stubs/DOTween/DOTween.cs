@@ -1,4 +1,4 @@
-// Stand-in for DOTween's DOTween and DOVirtual classes, enums and delegates (the plug-in is absent); the engine loop drives it.
+// Stand-in for DOTween's DOTween class, enums and delegates (the plug-in is absent); the engine loop drives it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,7 +6,6 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public delegate void TweenCallback<in T>(T value);
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
@@ -26,14 +25,14 @@ namespace DG.Tweening
         Flash, InFlash, OutFlash, InOutFlash
     }
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Incremental }
 
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 
     // Every update type runs in the one stand-in update.
-    public enum UpdateType { Normal, Late, Fixed, Manual }
+    public enum UpdateType { Normal }
 
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum LogBehaviour { ErrorsOnly }
 
     public static class DOTween
     {
@@ -42,7 +41,6 @@ namespace DG.Tweening
         public static bool defaultAutoKill = true;
 
         static readonly List<Tween> tweens = new List<Tween>();
-        internal static System.Random shakeRandom = new System.Random(0);
 
         // Recycling, safe mode and logging have no effect in the stand-in.
         public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
@@ -67,16 +65,6 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
             return Tweener.Make(Ops.Float, getter, setter, endValue, duration);
-        }
-
-        public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
-        {
-            return Tweener.Make(Ops.Vector2, getter, setter, endValue, duration);
-        }
-
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-        {
-            return Tweener.Make(Ops.Vector3, getter, setter, endValue, duration);
         }
 
         public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
@@ -124,11 +112,6 @@ namespace DG.Tweening
             return ForEach(targetOrId, false, t => KillOne(t, complete));
         }
 
-        public static int KillAll(bool complete = false)
-        {
-            return ForEach(null, true, t => KillOne(t, complete));
-        }
-
         public static int Pause(object targetOrId)
         {
             return ForEach(targetOrId, false, t => t.Pause());
@@ -147,24 +130,6 @@ namespace DG.Tweening
         public static int PlayAll()
         {
             return ForEach(null, true, t => t.Play());
-        }
-
-        // The stand-in always fires the callbacks that the jump to the end passes.
-        public static int Complete(object targetOrId, bool withCallbacks = false)
-        {
-            return ForEach(targetOrId, false, t => t.DoComplete());
-        }
-
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
-        {
-            foreach (Tween t in tweens)
-            {
-                if (Matches(t, targetOrId) && !t.isComplete && (!alsoCheckIfIsPlaying || t.isPlaying))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         // Stand-in hook: the engine loop calls this once per frame (after Update and coroutines).
@@ -208,15 +173,6 @@ namespace DG.Tweening
             defaultEaseType = Ease.OutQuad;
             defaultUpdateType = UpdateType.Normal;
             defaultAutoKill = true;
-            shakeRandom = new System.Random(0);
-        }
-    }
-
-    public static class DOVirtual
-    {
-        public static Tweener Float(float from, float to, float duration, TweenCallback<float> onVirtualUpdate)
-        {
-            return DOTween.To(v => onVirtualUpdate(v), from, to, duration);
         }
     }
 }

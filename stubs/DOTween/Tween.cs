@@ -9,8 +9,6 @@ namespace DG.Tweening
     {
         public object id;
         internal object target;
-        internal float delay;
-        internal float delayElapsed;
         internal int loops = 1;
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.Linear;
@@ -18,9 +16,6 @@ namespace DG.Tweening
         internal bool isIndependentUpdate;
         internal bool autoKill;
         internal bool isRelative;
-        internal TweenCallback onStart;
-        internal TweenCallback onUpdate;
-        internal TweenCallback onStepComplete;
         internal TweenCallback onComplete;
         internal TweenCallback onKill;
 
@@ -28,7 +23,6 @@ namespace DG.Tweening
         internal bool active = true;
         internal bool isPlaying = true;
         internal bool isComplete;
-        internal bool started;
         internal bool rendered;
         // The playhead stands before position 0, so items at 0 are still pending.
         internal bool fresh = true;
@@ -45,7 +39,7 @@ namespace DG.Tweening
 
         internal abstract float LoopDuration { get; }
 
-        // Renders one loop's timeline moving from one position to another (already mirrored for yoyo).
+        // Renders one loop's timeline moving from one position to another.
         internal abstract void Render(float from, float to, int increments, bool silent);
 
         internal float FullDuration
@@ -106,15 +100,6 @@ namespace DG.Tweening
             {
                 return;
             }
-            if (delayElapsed < delay)
-            {
-                delayElapsed += dt;
-                if (delayElapsed < delay)
-                {
-                    return;
-                }
-                dt = delayElapsed - delay;
-            }
             float d = LoopDuration;
             if (loops < 0 && d <= 0f)
             {
@@ -128,17 +113,7 @@ namespace DG.Tweening
         void StepEmptyLoop()
         {
             int rv = Root.version;
-            if (!started)
-            {
-                started = true;
-                Fire(onStart);
-                if (!Alive(rv)) return;
-            }
             RenderLoop(completedLoops, 0f, 0f, 0, false);
-            if (!Alive(rv)) return;
-            Fire(onUpdate);
-            if (!Alive(rv)) return;
-            Fire(onStepComplete);
             if (!Alive(rv)) return;
             completedLoops++;
             BeginLoop(0);
@@ -156,7 +131,7 @@ namespace DG.Tweening
             }
         }
 
-        // Moves to a time since the start (loops included, delay excluded), firing what it passes unless silent.
+        // Moves to a time since the start (loops included), firing what it passes unless silent.
         internal void GotoTotal(double to, int parentIncrements, bool silent)
         {
             int rv = Root.version;
@@ -180,21 +155,10 @@ namespace DG.Tweening
                 targetLoop = d > 0f ? (int)Math.Floor(to / d) : 0;
                 targetPos = Math.Min(d, (float)(to - (double)targetLoop * d));
             }
-            if (!silent && !started)
-            {
-                started = true;
-                Fire(onStart);
-                if (!Alive(rv)) return;
-            }
             while (completedLoops < targetLoop)
             {
                 RenderLoop(completedLoops, loopPos, d, parentIncrements, silent);
                 if (!Alive(rv)) return;
-                if (!silent)
-                {
-                    Fire(onStepComplete);
-                    if (!Alive(rv)) return;
-                }
                 completedLoops++;
                 loopPos = 0f;
                 BeginLoop(parentIncrements);
@@ -209,11 +173,6 @@ namespace DG.Tweening
             }
             RenderLoop(completedLoops, loopPos, targetPos, parentIncrements, silent);
             if (!Alive(rv)) return;
-            if (!silent)
-            {
-                Fire(onUpdate);
-                if (!Alive(rv)) return;
-            }
             if (!reachEnd)
             {
                 isComplete = false;
@@ -226,8 +185,6 @@ namespace DG.Tweening
             isComplete = true;
             if (!silent)
             {
-                Fire(onStepComplete);
-                if (!Alive(rv)) return;
                 Fire(onComplete);
             }
         }
@@ -239,39 +196,15 @@ namespace DG.Tweening
 
         void RenderLoop(int loop, float from, float to, int parentIncrements, bool silent)
         {
-            float d = LoopDuration;
             loopPos = to;
             rendered = true;
-            if (loopType == LoopType.Yoyo && (loop & 1) == 1)
-            {
-                from = d - from;
-                to = d - to;
-            }
             Render(from, to, Increments(loop, parentIncrements), silent);
         }
 
         // A new Restart or Incremental cycle: the playhead goes back to 0 silently.
         void BeginLoop(int parentIncrements)
         {
-            if (loopType == LoopType.Yoyo)
-            {
-                return;
-            }
             Render(LoopDuration, 0f, Increments(completedLoops, parentIncrements), true);
-            fresh = true;
-        }
-
-        internal void RewindSilently()
-        {
-            if (rendered)
-            {
-                float d = LoopDuration;
-                float current = loopType == LoopType.Yoyo && (completedLoops & 1) == 1 ? d - loopPos : loopPos;
-                Render(current, 0f, 0, true);
-            }
-            completedLoops = 0;
-            loopPos = 0f;
-            isComplete = false;
             fresh = true;
         }
 
@@ -283,7 +216,6 @@ namespace DG.Tweening
             }
             version++;
             int rv = version;
-            delayElapsed = delay;
             if (loops >= 0)
             {
                 GotoTotal(FullDuration, 0, false);
@@ -291,20 +223,10 @@ namespace DG.Tweening
                 return;
             }
             // Infinite loops: to the end of the current loop, then killed.
-            if (!started)
-            {
-                started = true;
-                Fire(onStart);
-                if (!Alive(rv)) return;
-            }
             RenderLoop(completedLoops, loopPos, LoopDuration, 0, false);
-            if (!Alive(rv)) return;
-            Fire(onUpdate);
             if (!Alive(rv)) return;
             isComplete = true;
             isPlaying = false;
-            Fire(onStepComplete);
-            if (!Alive(rv)) return;
             Fire(onComplete);
             DoKill();
         }
@@ -440,8 +362,7 @@ namespace DG.Tweening
                 t.loops = 1;
             }
             t.parent = this;
-            Item item = new Item { start = at + t.delay, length = t.FullDuration, tween = t };
-            t.delay = 0f;
+            Item item = new Item { start = at, length = t.FullDuration, tween = t };
             Place(item);
         }
 
@@ -459,33 +380,6 @@ namespace DG.Tweening
             }
             items.Insert(i, item);
             duration = Math.Max(duration, item.start + item.length);
-        }
-
-        internal void DoPrepend(Tween t)
-        {
-            if (!CanNest(this, t))
-            {
-                return;
-            }
-            if (t.loops < 0)
-            {
-                t.loops = 1;
-            }
-            Shift(t.delay + t.FullDuration);
-            Add(0f, t);
-            Item item = items.Find(x => x.tween == t);
-            items.Remove(item);
-            items.Insert(0, item);
-            lastInsertTime = 0f;
-        }
-
-        internal void Shift(float by)
-        {
-            foreach (Item item in items)
-            {
-                item.start += by;
-            }
-            duration += by;
         }
 
         internal override void Render(float from, float to, int increments, bool silent)
@@ -565,7 +459,6 @@ namespace DG.Tweening
     internal static class Ops
     {
         internal static readonly Ops<float> Float = new Ops<float>((a, b) => a + b, (a, b) => a - b, (a, k) => a * k);
-        internal static readonly Ops<Vector2> Vector2 = new Ops<Vector2>((a, b) => a + b, (a, b) => a - b, (a, k) => a * k);
         internal static readonly Ops<Vector3> Vector3 = new Ops<Vector3>((a, b) => a + b, (a, b) => a - b, (a, k) => a * k);
         internal static readonly Ops<Color> Color = new Ops<Color>((a, b) => a + b, (a, b) => a - b, (a, k) => a * k);
     }

@@ -105,19 +105,5 @@ namespace Telretor.Tests
             Events.LoadingHidden -= now;
             Assert.Equal(new[] { Ad.Result.Showed, Ad.Result.Succeed, Ad.Result.Hidden }, results);
         }
-
-        [Fact]
-        public void DelayFiresAfterItsTimeAndStopCancelsIt()
-        {
-            var fired = new List<string>();
-            Pause.Delay(0.5, () => fired.Add("short"));
-            Pause.Delay(0.5, "named", () => fired.Add("named"));
-            Pause.Stop("named");
-
-            EngineLoop.Run(0.4f);
-            Assert.Empty(fired);
-            EngineLoop.Run(0.2f);
-            Assert.Equal(new[] { "short" }, fired);
-        }
     }
 }

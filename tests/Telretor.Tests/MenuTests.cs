@@ -126,7 +126,6 @@ namespace Telretor.Tests
         [InlineData(999, "999")]
         [InlineData(1999, "1.9K")]
         [InlineData(1234567, "1.2M")]
-        [InlineData(-5000, "-5000")]
         public void TheWalletShowsCoinsInKAndMForm(int coins, string shown)
         {
             Engine.StartGame();

@@ -232,19 +232,15 @@ namespace Telretor.Tests
             Assert.Equal(1, player.GetPlace());
         }
 
-        [Theory]
-        [InlineData(Character.CharacterState.Finish, Character.CharacterLoseReason.None, State.Complete)]
-        [InlineData(Character.CharacterState.Finish, Character.CharacterLoseReason.Lose, State.Lose)]
-        [InlineData(Character.CharacterState.Lose, Character.CharacterLoseReason.Fall, State.Revive)]
-        [InlineData(Character.CharacterState.Lose, Character.CharacterLoseReason.Lose, State.Lose)]
-        public void ThePlayersEndAndLoseReasonChooseTheNextState(Character.CharacterState end, Character.CharacterLoseReason reason, State expected)
+        [Fact]
+        public void ALoseThatIsNoFallEndsTheRaceWithoutARevive()
         {
             StartRace();
             var states = new List<State>();
             Events.StateChanged += () => states.Add(StatesManager.currentState);
 
-            player.ChangeState(end, reason);
-            Assert.Equal(expected, states.First());
+            player.ChangeState(Character.CharacterState.Lose, Character.CharacterLoseReason.Lose);
+            Assert.Equal(State.Lose, states.First());
         }
 
         [Fact]

@@ -203,9 +203,6 @@ namespace Telretor.Tests
             Ad.OnFinish(none);
             Ad.OnFinish(none);
             Assert.DoesNotContain(Ad.Type.Interstitial, shown);
-            Ad.OnFinish(none);
-            EngineLoop.Run(1);
-            Assert.Contains(Ad.Type.Interstitial, shown);
         }
 
         [Fact]

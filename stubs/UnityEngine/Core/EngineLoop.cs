@@ -14,12 +14,9 @@ namespace UnityEngine
         internal static float delta = frame;
         internal static float unscaledDelta = frame;
         internal static int frames;
-
-        public static float time { get { return (float)now; } }
         public static double timeAsDouble { get { return now; } }
         public static float unscaledTime { get { return (float)unscaledNow; } }
         public static double unscaledTimeAsDouble { get { return unscaledNow; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
         public static float deltaTime { get { return delta; } }
         public static float unscaledDeltaTime { get { return unscaledDelta; } }
         public static int frameCount { get { return frames; } }
@@ -115,7 +112,6 @@ namespace UnityEngine
 
         public static void SendApplicationFocus(bool focus)
         {
-            Application.focused = focus;
             foreach (MonoBehaviour mb in runningList.ToArray())
             {
                 if ((object)mb != null && mb.running) mb.Send(mb.messages.focus, focus);
@@ -148,7 +144,6 @@ namespace UnityEngine
             Input.Reset();
             PlayerPrefs.ClearMemory();
             Resources.ClearCache();
-            Application.focused = true;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
 
@@ -220,13 +215,6 @@ namespace UnityEngine
             }
             List<Transform> children = go.tr.children;
             for (int i = 0; i < children.Count; i++) RefreshTree(children[i].go);
-        }
-
-        internal static void ScheduleDestroy(Object obj, float delay)
-        {
-            if (ReferenceEquals(obj, null) || obj.destroyed) return;
-            if (delay > 0f) delayedDestroys.Add(new KeyValuePair<Object, double>(obj, Time.timeAsDouble + delay));
-            else destroyQueue.Add(obj);
         }
 
         private static void ProcessDestroys()

@@ -1,62 +1,14 @@
-// Stand-in for UnityEngine.Events (the engine is absent): UnityEvent with runtime listeners (no inspector-wired ones).
+// Stand-in for UnityEngine.Events (the engine is absent): a UnityEvent without listeners (the inspector-wired ones are absent
+// and the code adds none).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
-    public delegate void UnityAction<T0>(T0 arg0);
-
     [Serializable]
     public class UnityEvent
     {
-        private readonly List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call)
-        {
-            listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         public void Invoke()
         {
-            foreach (UnityAction listener in listeners.ToArray()) listener();
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0>
-    {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> listener in listeners.ToArray()) listener(arg0);
         }
     }
 }

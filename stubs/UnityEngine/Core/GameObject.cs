@@ -17,10 +17,6 @@ namespace UnityEngine
 
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false, false)
         {
         }
@@ -41,11 +37,6 @@ namespace UnityEngine
             tr.go = this;
             components.Add(tr);
             if (!template) EngineLoop.objects.Add(this);
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public Transform transform
@@ -74,11 +65,6 @@ namespace UnityEngine
         {
             get { return tagName; }
             set { tagName = value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return tagName == tag;
         }
 
         public void SetActive(bool value)
@@ -179,16 +165,6 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c)) return c;
             }
             return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component c in components)
-            {
-                if (c is T t) found.Add(t);
-            }
-            return found.ToArray();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)

@@ -70,57 +70,18 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return StartCoroutine(routine, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo method = Messages.Find(GetType(), methodName, null);
-            if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started: no such method on " + GetType().Name);
-                return null;
-            }
-            return StartCoroutine((IEnumerator)method.Invoke(this, null), methodName);
-        }
-
-        private Coroutine StartCoroutine(IEnumerator routine, string methodName)
-        {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (destroyed || !go.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine(this, routine, methodName);
+            Coroutine c = new Coroutine(this, routine);
             if (coroutines == null) coroutines = new List<Coroutine>();
             coroutines.Add(c);
             EngineLoop.coroutines.Add(c);
             c.Step();
             return c;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this) routine.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (coroutines == null) return;
-            foreach (Coroutine c in coroutines.ToArray())
-            {
-                if (c.root == routine) c.Stop();
-            }
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            if (coroutines == null) return;
-            foreach (Coroutine c in coroutines.ToArray())
-            {
-                if (c.methodName == methodName) c.Stop();
-            }
         }
 
         public void StopAllCoroutines()
@@ -177,21 +138,11 @@ namespace UnityEngine
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
     }
 
     public class WaitForSecondsRealtime : YieldInstruction
     {
         internal readonly float seconds;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            seconds = time;
-        }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
@@ -211,8 +162,6 @@ namespace UnityEngine
         }
 
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
-        internal readonly string methodName;
         internal bool done;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private Wait wait;
@@ -221,11 +170,9 @@ namespace UnityEngine
         private Coroutine awaited;
         private List<Coroutine> waiters;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            root = routine;
-            this.methodName = methodName;
             stack.Push(routine);
         }
 

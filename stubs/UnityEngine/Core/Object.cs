@@ -62,64 +62,9 @@ namespace UnityEngine
             return Cloner.Clone(original, null, false, false, Vector3.zero, Quaternion.identity);
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiate(original, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Clone(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, true, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Clone(original, parent, true, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
-
-        /// Destroyed at the end of the frame (or t seconds of scaled time later), as Unity does.
-        public static void Destroy(Object obj, float t = 0f)
-        {
-            EngineLoop.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
-        {
-            EngineLoop.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -138,21 +83,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> found = new List<T>();
-            foreach (GameObject go in EngineLoop.objects)
-            {
-                if (go.destroyed || !go.activeInHierarchy) continue;
-                if (go is T g) found.Add(g);
-                foreach (Component c in go.components)
-                {
-                    if (c is T t) found.Add(t);
-                }
-            }
-            return found.ToArray();
         }
     }
 }

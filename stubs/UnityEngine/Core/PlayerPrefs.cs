@@ -54,16 +54,6 @@ namespace UnityEngine
             store[key] = value ?? "";
         }
 
-        public static bool HasKey(string key)
-        {
-            return store.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            store.Remove(key);
-        }
-
         public static void DeleteAll()
         {
             store.Clear();

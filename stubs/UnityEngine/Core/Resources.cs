@@ -11,32 +11,15 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         private readonly string content;
-        private readonly byte[] data;
 
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            content = text ?? "";
-            data = System.Text.Encoding.UTF8.GetBytes(content);
-        }
-
-        internal TextAsset(string text, byte[] bytes)
+        internal TextAsset(string text)
         {
             content = text;
-            data = bytes;
         }
 
         public string text
         {
             get { return content; }
-        }
-
-        public byte[] bytes
-        {
-            get { return data; }
         }
 
         public override string ToString()
@@ -47,17 +30,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
-            instance.name = "";
-            return instance;
-        }
     }
 
     /// Assets live in files under Resources.root: .prefab and .asset are JSON (see the shared contract), text files are TextAssets.
@@ -69,11 +41,6 @@ namespace UnityEngine
         private static string indexedRoot;
         private static SortedDictionary<string, List<string>> index;
         private static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
 
         public static T Load<T>(string path) where T : Object
         {
@@ -95,11 +62,6 @@ namespace UnityEngine
         public static T[] LoadAll<T>(string path) where T : Object
         {
             return LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        }
-
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
         }
 
         public static Object[] LoadAll(string path, Type type)
@@ -180,8 +142,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    byte[] bytes = File.ReadAllBytes(file);
-                    asset = new TextAsset(File.ReadAllText(file), bytes) { name = name };
+                    asset = new TextAsset(File.ReadAllText(file)) { name = name };
                     cache[file] = asset;
                 }
             }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's serializer and UnityEngine.JsonUtility (the engine is absent): which fields are serialized, JSON to fields and back.
+// Stand-in for Unity's serializer (the engine is absent): which fields are serialized, JSON to fields and back.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -304,60 +304,6 @@ namespace UnityEngine
                 }
             }
             sb.Append('"');
-        }
-    }
-
-    public static class JsonUtility
-    {
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null) return "";
-            StringBuilder sb = new StringBuilder();
-            SerializedFields.Write(sb, obj, obj.GetType(), prettyPrint, 0);
-            return sb.ToString();
-        }
-
-        public static T FromJson<T>(string json)
-        {
-            return (T)FromJson(json, typeof(T));
-        }
-
-        public static object FromJson(string json, Type type)
-        {
-            if (string.IsNullOrEmpty(json)) return null;
-            if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            object instance = SerializedFields.Create(type);
-            Overwrite(json, instance);
-            return instance;
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null) throw new ArgumentNullException("objectToOverwrite");
-            if (!string.IsNullOrEmpty(json)) Overwrite(json, objectToOverwrite);
-        }
-
-        private static void Overwrite(string json, object target)
-        {
-            JsonDocument document;
-            try
-            {
-                document = SerializedFields.Parse(json);
-            }
-            catch (JsonException e)
-            {
-                throw new ArgumentException("JSON parse error: " + e.Message);
-            }
-            using (document)
-            {
-                if (document.RootElement.ValueKind != JsonValueKind.Object) throw new ArgumentException("JSON must represent an object type.");
-                SerializedFields.Apply(target, document.RootElement, null, null);
-            }
         }
     }
 }

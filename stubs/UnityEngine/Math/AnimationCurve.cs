@@ -10,18 +10,6 @@ namespace UnityEngine
         public float value;
         public float inTangent;
         public float outTangent;
-
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f)
-        {
-        }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
     }
 
     [Serializable]
@@ -36,31 +24,6 @@ namespace UnityEngine
 
         public AnimationCurve() : this(new Keyframe[0])
         {
-        }
-
-        public int length { get { return keys == null ? 0 : keys.Length; } }
-        public Keyframe this[int index] { get { return keys[index]; } }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-        public int AddKey(Keyframe key)
-        {
-            Keyframe[] old = keys ?? new Keyframe[0];
-            int index = 0;
-            while (index < old.Length && old[index].time < key.time)
-            {
-                index++;
-            }
-            if (index < old.Length && old[index].time == key.time)
-            {
-                return -1;
-            }
-            Keyframe[] result = new Keyframe[old.Length + 1];
-            Array.Copy(old, 0, result, 0, index);
-            result[index] = key;
-            Array.Copy(old, index, result, index + 1, old.Length - index);
-            keys = result;
-            return index;
         }
 
         public float Evaluate(float time)

@@ -18,7 +18,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public float spatialBlend;
         [NonSerialized] private bool playing;
         [NonSerialized] private bool paused;
@@ -26,29 +25,7 @@ namespace UnityEngine
         [NonSerialized] private float offset;
         [NonSerialized] private float oneShotEnd;
 
-        // Outside Unity's API: the clip last started by PlayOneShot.
-        public AudioClip StandInOneShot { get; private set; }
-
         private static float Now { get { return Time.unscaledTime; } }
-
-        // Seconds into the clip (unscaled time; pitch is not applied).
-        public float time
-        {
-            get
-            {
-                float t = offset + (playing && !paused ? Now - startedAt : 0f);
-                if (loop && clip != null && clip.length > 0f)
-                {
-                    t %= clip.length;
-                }
-                return t;
-            }
-            set
-            {
-                offset = value;
-                startedAt = Now;
-            }
-        }
 
         // True after Play until Stop or, without loop, until the clip's length has passed.
         public bool isPlaying
@@ -71,14 +48,6 @@ namespace UnityEngine
             startedAt = Now;
         }
 
-        public void Stop()
-        {
-            playing = false;
-            paused = false;
-            offset = 0f;
-            oneShotEnd = 0f;
-        }
-
         public void Pause()
         {
             if (playing && !paused)
@@ -95,16 +64,6 @@ namespace UnityEngine
                 paused = false;
                 startedAt = Now;
             }
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip == null)
-            {
-                return;
-            }
-            StandInOneShot = clip;
-            oneShotEnd = Math.Max(oneShotEnd, Now + clip.length);
         }
     }
 }

@@ -6,8 +6,7 @@ namespace UnityEngine
     public enum QueryTriggerInteraction
     {
         UseGlobal = 0,
-        Ignore = 1,
-        Collide = 2
+        Ignore = 1
     }
 
     // The project's layers by number (Unity's built-in ones, then the game's own).
@@ -18,11 +17,6 @@ namespace UnityEngine
             "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
             "Plate", "DeadlyObstacle", "Ring", "Trampoline", "Coin"
         };
-
-        public int value;
-
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 
         public static string LayerToName(int layer)
         {
@@ -75,21 +69,11 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1f;
-
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
     }
 
     public class Collision
     {
-        public Collision()
-        {
-        }
-
         // Outside Unity's API: lets a test hand a collision with that collider to OnCollisionEnter.
         public Collision(Collider collider)
         {
@@ -98,14 +82,12 @@ namespace UnityEngine
 
         public Collider collider { get; private set; }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; set; }
     }
 

@@ -17,21 +17,10 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D()
-        {
-        }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
-        Depth = 1,
         Default = 7
     }
 
@@ -40,6 +29,7 @@ namespace UnityEngine
         public int depth;
         public RenderTextureFormat format;
 
+        // For a placeholder that a prefab leaves unset.
         public RenderTexture()
         {
         }
@@ -64,11 +54,7 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) { values[name] = value; }
         public Color GetColor(string name) { object v; return values.TryGetValue(name, out v) && v is Color ? (Color)v : default(Color); }
-        public void SetFloat(string name, float value) { values[name] = value; }
-        public float GetFloat(string name) { object v; return values.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
         public void SetTexture(string name, Texture value) { values[name] = value; }
-        public Texture GetTexture(string name) { object v; return values.TryGetValue(name, out v) ? v as Texture : null; }
-        public void Clear() { values.Clear(); }
 
         internal void CopyFrom(MaterialPropertyBlock other)
         {
@@ -95,11 +81,6 @@ namespace UnityEngine
         {
         }
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
         public Material(Material source)
         {
             name = source.name;
@@ -114,15 +95,9 @@ namespace UnityEngine
 
         // The project's shaders are the Universal pipeline's, whose main colour and texture are these.
         public Color color { get { return GetColor("_BaseColor"); } set { SetColor("_BaseColor", value); } }
-        public Texture mainTexture { get { return GetTexture("_BaseMap"); } set { SetTexture("_BaseMap", value); } }
-
-        public bool HasProperty(string name) { return Values.values.ContainsKey(name); }
         public void SetColor(string name, Color value) { Values.SetColor(name, value); }
         public Color GetColor(string name) { return Values.GetColor(name); }
-        public void SetFloat(string name, float value) { Values.SetFloat(name, value); }
-        public float GetFloat(string name) { return Values.GetFloat(name); }
         public void SetTexture(string name, Texture value) { Values.SetTexture(name, value); }
-        public Texture GetTexture(string name) { return Values.GetTexture(name); }
 
         public void SetShaderPassEnabled(string passName, bool enabled)
         {
@@ -135,15 +110,12 @@ namespace UnityEngine
                 Passes.Add(passName);
             }
         }
-
-        public bool GetShaderPassEnabled(string passName) { return !Passes.Contains(passName); }
     }
 
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
         public Matrix4x4 transform { get; set; }
-        public int subMeshIndex { get; set; }
     }
 
     public class Mesh : Object
@@ -316,8 +288,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
-        public int fontSize;
     }
 
     public class Camera : Behaviour
@@ -325,37 +295,9 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
         public int cullingMask = -1;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         [NonSerialized] public RenderTexture targetTexture;
-
-        // The first enabled camera tagged "MainCamera", else the first enabled camera.
-        public static Camera main
-        {
-            get
-            {
-                Camera first = null;
-                foreach (var camera in FindObjectsOfType<Camera>())
-                {
-                    if (!camera.isActiveAndEnabled)
-                    {
-                        continue;
-                    }
-                    if (camera.tag == "MainCamera")
-                    {
-                        return camera;
-                    }
-                    if (first == null)
-                    {
-                        first = camera;
-                    }
-                }
-                return first;
-            }
-        }
 
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
@@ -382,47 +324,17 @@ namespace UnityEngine
             }
             return new Vector3(local.x / (height * aspect) + 0.5f, local.y / height + 0.5f, local.z);
         }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            float height = ViewHeight(position.z);
-            Vector3 local = new Vector3((position.x - 0.5f) * height * aspect, (position.y - 0.5f) * height, position.z);
-            return transform.position + transform.rotation * local;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            float w = pixelWidth > 0 ? pixelWidth : 1;
-            float h = pixelHeight > 0 ? pixelHeight : 1;
-            return ViewportToWorldPoint(new Vector3(position.x / w, position.y / h, position.z));
-        }
-    }
-
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
     }
 
     public class Canvas : Behaviour
     {
         [NonSerialized] public Camera worldCamera;
-        public RenderMode renderMode;
-        public int sortingOrder;
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
     }
 }

@@ -6,12 +6,7 @@ namespace Firebase
 {
     public enum LogLevel
     {
-        Verbose,
-        Debug,
-        Info,
-        Warning,
-        Error,
-        Assert
+        Error = 4
     }
 
     public class FirebaseApp

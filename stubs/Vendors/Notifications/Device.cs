@@ -12,12 +12,11 @@ namespace LocalNotifications
             public long time;
         }
 
-        public static bool authorized;
         public static readonly List<Notification> scheduled = new List<Notification>();
 
+        // The phone grants it.
         public static void RequestAuthorization()
         {
-            authorized = true;
         }
 
         // `time`: when it fires, in seconds on the caller's clock.

@@ -8,11 +8,6 @@ namespace Esoteric.Spine
     {
         public string name;
 
-        public Event(string name)
-        {
-            this.name = name;
-        }
-
         public override string ToString()
         {
             return name;
