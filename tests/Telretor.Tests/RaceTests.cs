@@ -254,5 +254,25 @@ namespace Telretor.Tests
             Events.OnReset();
             Assert.True(LevelsManager.IsReviveAllowed());
         }
+
+        [Fact]
+        public void AFallingBotWithADeathWishAimsPastAPlateWidthOnEitherSide()
+        {
+            StartRace();
+            var nextPlate = typeof(Bot).GetField("nextPlate", BindingFlags.Instance | BindingFlags.NonPublic);
+            var plateShift = typeof(Bot).GetField("plateShift", BindingFlags.Instance | BindingFlags.NonPublic);
+            var aims = new List<(float shift, float width)>();
+            for (int frame = 0; frame < 20; frame++)
+            {
+                var bots = PoolsManager.GetPoolActiveElements<Bot>().ToList();
+                bots.ForEach(bot => { bot.deathWish = true; nextPlate.SetValue(bot, null); });
+                EngineLoop.RunFrame();
+                aims.AddRange(bots.Where(bot => nextPlate.GetValue(bot) != null)
+                    .Select(bot => ((float)plateShift.GetValue(bot), ((Plate)nextPlate.GetValue(bot)).GetPlateWidth())));
+            }
+
+            Assert.Contains(aims, aim => aim.shift < 0);
+            Assert.All(aims, aim => Assert.True(Mathf.Abs(aim.shift) >= aim.width));
+        }
     }
 }

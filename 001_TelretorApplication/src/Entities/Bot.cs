@@ -219,7 +219,7 @@ namespace Telretor.Application.Entities
                             plateShift = Random.Range(0, nextPlate.GetPlateWidth() * 0.25f) * Math.Chance();
                             if (deathWish)
                             {
-                                plateShift += Mathf.Sign(plateShift) + (nextPlate.GetPlateWidth());
+                                plateShift += Mathf.Sign(plateShift) * (nextPlate.GetPlateWidth());
                             }
                         }
                     }
