@@ -21,8 +21,8 @@ namespace Telretor.Application.Entities
         }
         public void ShowLine()
         {
-            // Create resets the transform, so the Z scale from StartLine is read back through
-            // GetScaleZ below.
+            // Create resets the transform, so the Z scale from StartLine is read before it.
+            float scaleZ = GetScaleZ();
             Create(resetTransform: true);
             SetScaleX(0);
             // Stopping first keeps a looping blink from stacking with a new one.
@@ -42,7 +42,7 @@ namespace Telretor.Application.Entities
                     );
                 }));
             
-            Sequence(Scale(0.3f, 0.1f, 1, GetScaleZ()));
+            Sequence(Scale(0.3f, 0.1f, 1, scaleZ));
         }
         public void HideLine()
         {
@@ -62,12 +62,13 @@ namespace Telretor.Application.Entities
         /// </summary>
         public void PerfectAnimation()
         {
+            float scaleZ = GetScaleZ();
             Create(resetTransform: true);
             SetScaleX(0);
             sprite.SetFade(0f);
             sprite.StopTweens();
             sprite.Sequence(sprite.Fade(0.05f, 1), sprite.Fade(0.2f, 0f));
-            Sequence(Scale(0.2f, 1, 1, GetScaleZ()));
+            Sequence(Scale(0.2f, 1, 1, scaleZ));
         }
     }
 }

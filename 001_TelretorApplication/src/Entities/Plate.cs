@@ -17,7 +17,8 @@ namespace Telretor.Application.Entities
         public Ring ring;
 
         /// <summary>
-        /// The Z where the next segment starts. ScalePlate resets it to 0.
+        /// The Z where the next segment starts. ScalePlate resets it to 0, and RemovePlateElement
+        /// moves it back to where the removed segment started.
         /// </summary>
         protected float lastPlateElementPosition;
         /// <summary>
@@ -144,6 +145,7 @@ namespace Telretor.Application.Entities
                 GenerateTrampoline(true);
                 if(ring != null)
                     ring.Destroy();
+                ring = null;
             }
         }
 
@@ -200,6 +202,7 @@ namespace Telretor.Application.Entities
             // clears coins and the ring.
             if(plateElements.Count > 0)
             {
+                lastPlateElementPosition = plateElements[plateElements.Count - 1].GetPositionZ();
                 plateElements[plateElements.Count - 1]?.Destroy();
                 plateElements.Remove(plateElements[plateElements.Count - 1]);
             }
@@ -211,6 +214,7 @@ namespace Telretor.Application.Entities
                 coin.Destroy();
             }
             ring?.Destroy();
+            ring = null;
         }
 
         public virtual void CalculateBounds()

@@ -19,6 +19,12 @@ namespace Telretor.Application.Entities
             Events.CharacterFinished += OnCharacterFinished;
         }
 
+        public override void Unsubscribe()
+        {
+            base.Unsubscribe();
+            Events.CharacterFinished -= OnCharacterFinished;
+        }
+
         protected override void OnCreate()
         {
             base.OnCreate();

@@ -24,7 +24,7 @@ namespace Telretor.Application.Entities
         protected override void Awake()
         {
             base.Awake();
-            // Created here once. OnCreate and OnDestroy only clear it.
+            // Created here once. OnCreate, OnDestroy and RemovePlateElement only clear it.
             presets = new List<Preset>();
         }
 
@@ -52,6 +52,8 @@ namespace Telretor.Application.Entities
             {
                 preset.Destroy();
             }
+
+            presets.Clear();
         }
 
         public override void GeneratePresets()

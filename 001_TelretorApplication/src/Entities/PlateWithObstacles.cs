@@ -44,12 +44,18 @@ namespace Telretor.Application.Entities
 
         public override void ScalePlate(int scaleFactor)
         {
-            // Obstacles are removed before rescaling, since they were placed against the old
-            // element layout.
-            foreach(Obstacle obstacle in GetComponentsInChildren<Obstacle>())
+            // Obstacles and the box set are removed before rescaling, since they were placed
+            // against the old element layout. They were unparented when placed, so the list and
+            // the field hold them.
+            foreach(Obstacle obstacle in obstacles)
                 obstacle.Destroy();
 
             obstacles.Clear();
+
+            if(boxesPreset != null)
+                boxesPreset.Destroy();
+
+            boxesPreset = null;
 
             ScalePlate<PlateElementWide>(scaleFactor);
         }
@@ -69,13 +75,19 @@ namespace Telretor.Application.Entities
                     obstacle.Destroy();
             }
 
+            // The removed ones go back to their pool, so they leave the list too.
+            obstacles.RemoveAll(obstacle => obstacle.transform.position.z > GetPositionZ() + GetPlateLength());
+
             if(boxesPreset != null && boxesPreset.transform.position.z > GetPositionZ() + GetPlateLength())
+            {
                 boxesPreset.Destroy();
+                boxesPreset = null;
+            }
         }
 
         public virtual void GenerateObstacles()
         {
-            foreach(Obstacle obstacle in GetComponentsInChildren<Obstacle>(true))
+            foreach(Obstacle obstacle in obstacles)
                 obstacle.Destroy();
 
             obstacles.Clear();
