@@ -873,9 +873,10 @@ namespace Telretor.Application.Entities
                 Node finish = (PlatesManager.finishPlate as PlateFinish).finish;
                 Vector3 finishPoint = finish.transform.position + Vector3.forward * finish.GetSize().z;
                 float tanAngle = Mathf.Tan(SettingsManager.application.generationPlateAngle * Mathf.Deg2Rad);
-                // A character below the finish point is allowed to be further along Z before
-                // counting as past it, because the track slopes down at the plate angle. With a 30
-                // degree angle and 10 units below, the limit moves about 5.8 units forward.
+                // The limit is the plane through the finish point square to the track, which
+                // slopes down at the plate angle, so it lies further along Z above that point and
+                // further back below it. With a 30 degree angle and 10 units below, the limit
+                // moves about 5.8 units back.
                 float distanceModification = (transform.position.y - finishPoint.y) * tanAngle;
 
                 if (transform.position.z > finishPoint.z + distanceModification)

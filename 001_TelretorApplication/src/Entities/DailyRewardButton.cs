@@ -102,6 +102,8 @@ namespace Telretor.Application.Entities
         protected virtual void OnLast()
         {
             SetInteractions(false);
+            // The looping highlight belongs to the claimable state only.
+            highlight.Destroy();
         }
 
         protected virtual void OnCurrent()

@@ -26,9 +26,8 @@ namespace Telretor.Application.Entities
             PowerLineTop powerLineTop = PoolsManager.GetPools<PowerLineTop>().ToList().Random().Create() as PowerLineTop;
             powerLineTop.SetParent(this, false);
             powerLineTop.SetPosition(0, 0, 0);
-            // The integer Range(1, 2) always returns 1, so the rotation is always 1 * 180 + 90,
-            // which is 270 degrees.
-            powerLineTop.SetRotationY((float)UnityEngine.Random.Range(1, 2) * 180 + 90);
+            // The integer Range(0, 2) returns 0 or 1, so the rotation is 90 or 270 degrees.
+            powerLineTop.SetRotationY((float)UnityEngine.Random.Range(0, 2) * 180 + 90);
 
             Telretor.Pool pool = PoolsManager.GetPools<PowerLinePart>().ToList().Random();
             // Parts are kept so the bounds can cover them. The list capacity equals height.
