@@ -254,5 +254,17 @@ namespace Telretor.Tests
             Events.OnReset();
             Assert.True(LevelsManager.IsReviveAllowed());
         }
+
+        [Fact]
+        public void EachGeneratedPlateReportsItsBottomOneRandomGapAboveTheNextPlate()
+        {
+            Engine.StartGame();
+            var gaps = new List<float>();
+            Events.PlateGenerated += (height, end) => gaps.Add(height - PlatesManager.lastPlatePosition.y);
+
+            Events.OnReset();
+            Assert.NotEmpty(gaps);
+            Assert.All(gaps, gap => Assert.InRange(gap, SettingsManager.application.generationInGroupHeightMin, SettingsManager.application.generationBetweenGroupHeightMax));
+        }
     }
 }

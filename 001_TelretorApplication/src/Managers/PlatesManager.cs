@@ -370,7 +370,7 @@ namespace Telretor.Application.Managers
 
             // The reported Y excludes the random gap, so it is the bottom of this plate rather
             // than the next plate's top.
-            Events.OnPlateGenerated(lastPlatePosition.y - heightOffset, lastPlatePosition.z);
+            Events.OnPlateGenerated(lastPlatePosition.y + heightOffset, lastPlatePosition.z);
         }
 
         private static float GetRandomHeight()
@@ -722,9 +722,8 @@ namespace Telretor.Application.Managers
                 }
             }
 
-            // Z ordering keeps the newest plate last, which SpawnFinishPlate reads. The comparer
-            // never returns 0, even for equal Z values.
-            if(isPlateSpawned) plates.Sort((object1, object2) => object1.transform.position.z > object2.transform.position.z ? 1 : -1);
+            // Z ordering keeps the newest plate last, which SpawnFinishPlate reads.
+            if(isPlateSpawned) plates.Sort((object1, object2) => object1.transform.position.z.CompareTo(object2.transform.position.z));
         }
 
         private static void SlowUpdate()
