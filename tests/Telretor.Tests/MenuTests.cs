@@ -133,5 +133,21 @@ namespace Telretor.Tests
 
             Assert.Equal(new[] { shown }, Texts<Currency>());
         }
+
+        [Fact]
+        public void AMenuShownAgainKeepsOneIdleLoopOfItsCharacter()
+        {
+            Engine.StartGame();
+            var menu = Object.FindObjectOfType<Menu>();
+            for (var i = 0; i < 3; i++)
+            {
+                menu.OnStoreButtonClicked();
+                EngineLoop.Run(1);
+                Object.FindObjectOfType<Store>().OnBackButtonClicked();
+                EngineLoop.Run(1);
+            }
+
+            Assert.Equal(1, DG.Tweening.DOTween.Kill(menu.spine));
+        }
     }
 }

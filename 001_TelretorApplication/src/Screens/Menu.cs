@@ -60,7 +60,9 @@ namespace Telretor.Application.Screens
 			text.SetData(CounterManager.values.level);
 
 			// Every 4 seconds the spine character is stopped, reset and restarted on "Idle",
-			// looping for as long as the sequence runs.
+			// looping for as long as the sequence runs. The loop of an earlier showing is stopped
+			// first, so only one runs.
+			spine.StopTweens();
 			spine.Sequence(
 				spine.Delay(4),
 				spine.Finish(() =>
