@@ -266,5 +266,26 @@ namespace Telretor.Tests
             Assert.NotEmpty(gaps);
             Assert.All(gaps, gap => Assert.InRange(gap, SettingsManager.application.generationInGroupHeightMin, SettingsManager.application.generationBetweenGroupHeightMax));
         }
+
+        [Fact]
+        public void TheReviveScreenShownAgainCountsDownAgainBeforeItsSkipButton()
+        {
+            StartRace();
+            RunUntil(State.Revive);
+            var revive = Active<Revive>();
+            EngineLoop.Run(revive.timerMax + 0.1f);
+            Assert.False(revive.textTimer.gameObject.activeSelf);
+            revive.OnSkipButtonClick();
+            RunUntil(State.Finish);
+            Active<Lose>().OnRestartButtonClicked();
+            RunUntil(State.Menu);
+            EngineLoop.Run(1);
+
+            Touch();
+            Release();
+            RunUntil(State.Revive);
+            Assert.True(revive.textTimer.gameObject.activeSelf);
+            Assert.False(revive.skipButton.gameObject.activeSelf);
+        }
     }
 }

@@ -96,8 +96,9 @@ namespace Telretor.Application.Screens
         protected void StartTimer()
         {
             // Removed first so skipping is impossible until the delay finishes; the timer text is
-            // destroyed and the button created together in the callback.
+            // shown until then, and destroyed and the button created together in the callback.
             skipButton.Destroy();
+            textTimer.Create();
 
             Sequence(
                 Delay(timerMax),
