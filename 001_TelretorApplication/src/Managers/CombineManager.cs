@@ -32,7 +32,7 @@ namespace Telretor.Application.Managers
 					if (meshFilters[i].gameObject.tag == "BoostPlate") continue;
 					if (meshFilters[i].gameObject.tag == "NoCombine") continue;
 					var instance = new CombineInstance();
-					instance.mesh = meshFilters[i].mesh;
+					instance.mesh = meshFilters[i].sharedMesh;
 					// Uses each child's local transform, so the merge is only correct for direct
 					// children of the target.
 					instance.transform = Matrix4x4.TRS(meshFilters[i].transform.localPosition, meshFilters[i].transform.localRotation, meshFilters[i].transform.localScale);

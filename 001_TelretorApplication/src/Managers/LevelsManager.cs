@@ -205,8 +205,8 @@ namespace Telretor.Application.Managers
 
 		public static bool IsBonusLevel(int level)
 		{
-			// Levels 1, 6, 11 and so on are bonus levels, whatever the configured interval.
-			return level % 5 == 1;
+			// With an interval of 5, levels 1, 6, 11 and so on are bonus levels.
+			return level % bonusLevelInterval == 1;
 		}
 
 		public static bool IsReviveAllowed()

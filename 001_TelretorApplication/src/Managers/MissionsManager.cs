@@ -162,8 +162,9 @@ namespace Telretor.Application.Managers
                 StorageManager.Save();
             }
 
-            // Written after the loop, so it is persisted only by a later StorageManager.Save.
+            // Written after the loop, and persisted with the missions.
             StorageManager.SetInt("LastMissionUpdateTime", lastUpdateTime);
+            StorageManager.Save();
         }
 
         private static void Load()

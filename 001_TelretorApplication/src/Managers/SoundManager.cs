@@ -32,6 +32,7 @@ namespace Telretor.Application.Managers {
 		private static long boostLatestTime;
 		private static int coinsPitchIndex;
 		private static int boostPitchIndex;
+		private static Tween coinsPitchReset;
         #endregion
 
         #region Initialize
@@ -207,8 +208,6 @@ namespace Telretor.Application.Managers {
 		}
 
         private static void OnPlayerBoostStarted() {
-			Sound.Play(SettingsManager.sound.playerBoostStarted);
-            
             // Guards against starting a second boost clip. boostPitchIndex restarts at 1 only once
             // the previous clip's length has passed. That wait runs on DOTween's default scaled
             // time, so slow motion stretches it.
@@ -242,9 +241,10 @@ namespace Telretor.Application.Managers {
 			// Each coin raises the pitch one step: with pitch 1 and step 0.05 the coins play at
 			// 1.0, 1.05, 1.1.
 			Sound.Play(SettingsManager.sound.playerCoinCollected)?.SetPitch((SettingsManager.sound.playerCoinCollected.pitch + coinsPitchIndex++ * SettingsManager.sound.coinsPitchStep));
-            // Every coin schedules its own reset and none is cancelled, so the index drops to 0
-            // one second after any coin of a burst.
-            DOTween.Sequence().AppendInterval(1.0f).AppendCallback(() => { coinsPitchIndex = 0; } );
+            // Every coin cancels the last coin's reset and schedules its own, so the index drops
+            // to 0 one second after the last coin of a burst.
+            coinsPitchReset?.Kill();
+            coinsPitchReset = DOTween.Sequence().AppendInterval(1.0f).AppendCallback(() => { coinsPitchIndex = 0; } );
 		}
 
         private static void OnPlayerJumped(bool defaultTrampoline) {
