@@ -13,11 +13,11 @@ namespace Telretor
 		
 			// Rotation part follows the usual quaternion formula for a unit quaternion; non-unit
 			// input also scales. Each of the four arguments becomes a column, and the last row and
-			// column are filled with 1, not 0, 0, 0, 1.
-			return new Matrix4x4(new Vector4(1f - 2f * y * y - 2f * z * z, 2f * x * y - 2f * z * w, 2f * x * z + 2f * y * w, 1f),
-		                         new Vector4(2f * x * y + 2f * z * w, 1f - 2f * x * x - 2f * z * z, 2f * y * z - 2f * x * w, 1f),
-		                         new Vector4(2f * x * z - 2f * y * w, 2f * y * z + 2f * x * w, 1f - 2f * x * x - 2f * y * y, 1f),
-		                         new Vector4(1f,              1f,              1f,              1f));
+			// column are 0, 0, 0, 1.
+			return new Matrix4x4(new Vector4(1f - 2f * y * y - 2f * z * z, 2f * x * y + 2f * z * w, 2f * x * z - 2f * y * w, 0f),
+		                         new Vector4(2f * x * y - 2f * z * w, 1f - 2f * x * x - 2f * z * z, 2f * y * z + 2f * x * w, 0f),
+		                         new Vector4(2f * x * z + 2f * y * w, 2f * y * z - 2f * x * w, 1f - 2f * x * x - 2f * y * y, 0f),
+		                         new Vector4(0f,              0f,              0f,              1f));
 		}
 	}
 }

@@ -57,6 +57,9 @@ namespace Telretor.Tests
         public void TheFirstClaimPaysStepOneAndAnotherClaimWaitsForTheNextStepTime()
         {
             Engine.StartGame();
+            // The first step comes a minute after the first launch: that minute has passed.
+            RewardsManager.SetNextRewardTime(Times.NowSeconds() - RewardsManager.GetRewardsData().timeBetweenSteps);
+            EngineLoop.RunFrame();
             Press(Active<Menu>().OnDailyRewardButtonClicked);
             EngineLoop.Run(1);
             var tiles = Active<DailyReward>().rewardButtons;

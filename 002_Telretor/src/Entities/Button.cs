@@ -20,7 +20,7 @@ namespace Telretor.Entities
 
             /// <summary>
             /// A null entry leaves the current sprite alone, except on exit and up, which fall back
-            /// to onEnabled.
+            /// to onEnabled when that is set.
             /// </summary>
             [System.Serializable]
             public struct ButtonSprites
@@ -305,8 +305,9 @@ namespace Telretor.Entities
                 OnPointerDownSprites   ();
                 OnPointerDownScale     ();
 
-                // The offset is added on every pointer down, with no check of isContentMoved.
-                if(isDependentContent)
+                // The offset is added only while it is not applied, so a release that skipped its
+                // removal does not move the content twice.
+                if(isDependentContent && !isContentMoved)
                 {
                     MoveContent(contentOffset);
                     isContentMoved = true;
@@ -373,19 +374,19 @@ namespace Telretor.Entities
             {
                 if (buttonSprites.onPointerEnter != null)
                 {
-                    SetSprite (buttonSprites.onPointerEnter);
+                    base.SetSprite (buttonSprites.onPointerEnter);
                 }
             }
             
             protected virtual void OnPointerExitSprites ()
             {
                 // With no exit sprite, the button goes back to onEnabled, which is the last sprite
-                // passed to SetSprite.
+                // that a caller passed to SetSprite.
                 if (buttonSprites.onPointerExit != null)
                 {
-                    SetSprite (buttonSprites.onPointerExit);
+                    base.SetSprite (buttonSprites.onPointerExit);
                 }
-                else
+                else if (buttonSprites.onEnabled != null)
                 {
                     SetSprite (buttonSprites.onEnabled);
                 }
@@ -395,7 +396,7 @@ namespace Telretor.Entities
             {
                 if (buttonSprites.onPointerDown != null)
                 {
-                    SetSprite (buttonSprites.onPointerDown);
+                    base.SetSprite (buttonSprites.onPointerDown);
                 }
             }
             
@@ -403,9 +404,9 @@ namespace Telretor.Entities
             {
                 if (buttonSprites.onPointerUp != null)
                 {
-                    SetSprite (buttonSprites.onPointerUp);
+                    base.SetSprite (buttonSprites.onPointerUp);
                 }
-                else
+                else if (buttonSprites.onEnabled != null)
                 {
                     SetSprite (buttonSprites.onEnabled);
                 }
@@ -415,7 +416,7 @@ namespace Telretor.Entities
             {
                 if (buttonSprites.onPointerClick != null)
                 {
-                    SetSprite (buttonSprites.onPointerClick);
+                    base.SetSprite (buttonSprites.onPointerClick);
                 }
             }
             
@@ -423,7 +424,7 @@ namespace Telretor.Entities
             {
                 if (buttonSprites.onSelect != null)
                 {
-                    SetSprite (buttonSprites.onSelect);
+                    base.SetSprite (buttonSprites.onSelect);
                 }
             }
             
@@ -528,7 +529,7 @@ namespace Telretor.Entities
             {
                 if (buttonSprites.onDisabled != null)
                 {
-                    SetSprite (buttonSprites.onDisabled);
+                    base.SetSprite (buttonSprites.onDisabled);
                 }
 
                 if (GetComponent<Button>() != null)

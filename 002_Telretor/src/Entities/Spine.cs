@@ -204,13 +204,14 @@ namespace Telretor.Entities
 		{
 			if (skeletonAnimation != null)
 			{
-				// A track time scale of 0 freezes the track in place without clearing it.
-				foreach (var track in skeletonAnimation.state.Tracks) track.timeScale = 0.0f;
+				// A track time scale of 0 freezes the track in place without clearing it. Empty track
+				// slots (a stopped track, or an unused one below a higher track) are skipped.
+				foreach (var track in skeletonAnimation.state.Tracks) if (track != null) track.timeScale = 0.0f;
 			}
 
 			if (skeletonGraphic != null)
 			{
-				foreach (var track in skeletonGraphic.AnimationState.Tracks) track.timeScale = 0.0f;
+				foreach (var track in skeletonGraphic.AnimationState.Tracks) if (track != null) track.timeScale = 0.0f;
 			}
 		}
 
@@ -219,12 +220,12 @@ namespace Telretor.Entities
 			if (skeletonAnimation != null)
 			{
 				// Always sets 1.0, whatever scale the tracks had before pausing.
-				foreach (var track in skeletonAnimation.state.Tracks) track.timeScale = 1.0f;
+				foreach (var track in skeletonAnimation.state.Tracks) if (track != null) track.timeScale = 1.0f;
 			}
 
 			if (skeletonGraphic != null)
 			{
-				foreach (var track in skeletonGraphic.AnimationState.Tracks) track.timeScale = 1.0f;
+				foreach (var track in skeletonGraphic.AnimationState.Tracks) if (track != null) track.timeScale = 1.0f;
 			}
 		}
 

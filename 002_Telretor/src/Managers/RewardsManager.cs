@@ -93,9 +93,9 @@ namespace Telretor.Managers
             }
             else {
                 var data = GetRewardsData();
-                // With timeBetweenSteps 86400 and delay 60, the stored time is now minus 86460, so
+                // With timeBetweenSteps 86400 and delay 60, the stored time is now minus 86340, so
                 // the next step comes in 60 seconds.
-                var delay = data.timeBetweenSteps + data.timeDelayWhenFirstLaunch;
+                var delay = data.timeBetweenSteps - data.timeDelayWhenFirstLaunch;
                 var time = Times.NowSeconds() - delay;
 
                 // Index -1 marked as received lets the first ResetCurrentStepState advance it to
@@ -106,6 +106,9 @@ namespace Telretor.Managers
                 SetNextRewardTime(time);
                 
                 Save();
+
+                // The first step waits for that delay, as it does after a restart within it.
+                ChangeState(State.Waiting);
             }
         }
 
@@ -193,6 +196,8 @@ namespace Telretor.Managers
         // PRIVATE STATE CHANGER
         private static void ChangeState(State state) {
             currentState = state;
+            // Index -1, before the first step, has no value.
+            if(currentIndex >= 0) currentStepValue = GetStepValues(currentIndex);
 
             switch(state) {
             case State.Waiting: OnWaiting(); break;

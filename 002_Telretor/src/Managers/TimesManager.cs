@@ -8,6 +8,7 @@ namespace Telretor.Managers {
     public static class TimesManager
     {
         private static float previousTimeScale;
+        private static bool paused;
 
         public static void Initialize() {
             Subscribe();
@@ -19,19 +20,21 @@ namespace Telretor.Managers {
         }
 
         /// <summary>
-        /// The previous scale is saved but resume always sets 1, so a slowed or paused game scale
-        /// is not restored.
+        /// The scale is saved on the first of repeated pauses (focus and pause both arrive), so a
+        /// slowed or paused game scale is restored on resume.
         /// </summary>
         private static void OnApplicationPaused(bool audio) {
-            previousTimeScale = Time.timeScale;
+            if(!paused) previousTimeScale = Time.timeScale;
+            paused = true;
             Time.timeScale = 0.0f;
         }
 
         /// <summary>
-        /// Always resumes at normal speed.
+        /// Resumes at the scale saved on pause; a repeated resume changes nothing.
         /// </summary>
         private static void OnApplicationResumed() {
-            Time.timeScale = 1.0f;
+            if(paused) Time.timeScale = previousTimeScale;
+            paused = false;
         }
     }
 }

@@ -437,6 +437,7 @@ namespace Telretor.Platform
         // Any result stops the 15-second retry loops started by `Show`.
         if (type == Type.Promotion || type == Type.Interstitial || type == Type.Video || type == Type.Incentivized)
         {
+          DOTween.Kill ("ad.promotion.pause");
           DOTween.Kill ("ad.interstitial.pause");
           DOTween.Kill ("ad.video.pause");
           DOTween.Kill ("ad.incentivized.pause");
@@ -737,7 +738,7 @@ namespace Telretor.Platform
 
       if (incentivized != Settings.Settings.DisplaySettings.Disable && incentivized == Settings.Settings.DisplaySettings.Display)
       {
-        provider.ShowIncentivized ();
+        provider.ShowVideo ();
       }
     }
 

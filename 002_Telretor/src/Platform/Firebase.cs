@@ -155,12 +155,13 @@ namespace Telretor.Platform
 						{
 							case TypeCode.Boolean: try { field.SetValue (value, GetValueBoolean (field.Name)); } catch { } break;
 
-							case TypeCode.Int16:
+							case TypeCode.Int16: try { field.SetValue (value, Convert.ToInt16 (GetValueInteger (field.Name))); } catch { } break;
 							case TypeCode.Int32:
 							case TypeCode.Int64: try { field.SetValue (value, GetValueInteger (field.Name)); } catch { } break;
 
-							case TypeCode.Single:
-							case TypeCode.Decimal: try { field.SetValue (value, GetValueDouble (field.Name)); } catch { } break;
+							case TypeCode.Single: try { field.SetValue (value, (float)GetValueDouble (field.Name)); } catch { } break;
+							case TypeCode.Double: try { field.SetValue (value, GetValueDouble (field.Name)); } catch { } break;
+							case TypeCode.Decimal: try { field.SetValue (value, (decimal)GetValueDouble (field.Name)); } catch { } break;
 						}
 					}
 
@@ -179,9 +180,9 @@ namespace Telretor.Platform
 				return (int)FirebaseRemoteConfig.GetValue (key).DoubleValue;
 			}
 
-			public static float GetValueDouble (string key)
+			public static double GetValueDouble (string key)
 			{
-				return (float)FirebaseRemoteConfig.GetValue (key).DoubleValue;
+				return FirebaseRemoteConfig.GetValue (key).DoubleValue;
 			}
 
 			public static void Update (Action action = null)

@@ -52,6 +52,7 @@ namespace Telretor.Platform
         public override void ShowBanner() { Network.Show(Format.Banner); }
         public override void ShowInterstitial() { Network.Show(Format.Interstitial); }
         public override void ShowIncentivized() { Network.Show(Format.Rewarded); }
+        public override void ShowVideo() { Network.Show(Format.Rewarded); }
 
         public override void HideMediations() { }
         public override void HidePromotion() { }

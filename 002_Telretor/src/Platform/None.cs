@@ -11,6 +11,7 @@ namespace Telretor.Platform
         public override void ShowBanner() { }
         public override void ShowInterstitial() { }
         public override void ShowIncentivized() { }
+        public override void ShowVideo() { }
 
         public override void HideMediations() { }
         public override void HidePromotion() { }

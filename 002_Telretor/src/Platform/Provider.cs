@@ -19,6 +19,7 @@ namespace Telretor.Platform
         public abstract void ShowBanner();
         public abstract void ShowInterstitial();
         public abstract void ShowIncentivized();
+        public abstract void ShowVideo();
 
         public abstract void HideMediations();
         public abstract void HidePromotion();

@@ -37,13 +37,13 @@ public abstract class Node : Telretor.Entities.Node
                 source.Play();
             }
 
-            // A one-shot returns itself after the clip length plus the delay. For example, a 2 s
-            // clip with a 0.5 s delay ends at 2.5 s.
+            // A one-shot returns itself after the clip's playing time (its length over the pitch)
+            // plus the delay. For example, a 2 s clip at pitch 0.5 with a 0.5 s delay ends at 4.5 s.
             if (loop == false)
             {
                 Sequence(
                     Name("stop"),
-                    Delay(source.clip.length + reference.delay),
+                    Delay(source.clip.length / source.pitch + reference.delay),
                     Finish(() => Destroy())
                 );
             }
@@ -64,7 +64,7 @@ public abstract class Node : Telretor.Entities.Node
 
     public virtual Node Play(Reference reference)
     {
-        return Play(reference, reference.pitch, reference.volume, false);
+        return Play(reference, reference.GetTargetPitch(), reference.GetTargetVolume(), false);
     }
 
     public virtual void SetVolume(double volume)
@@ -80,9 +80,9 @@ public abstract class Node : Telretor.Entities.Node
     public virtual void SetLoop(bool loop)
     {
         source.loop = loop;
-        // Cancels the pending end-of-clip return, so the player isn't returned while it is
-        // looping.
-        StopTween("stop", false);
+        // Looping cancels the pending end-of-clip return, so the player isn't returned while it
+        // is looping.
+        if (loop) StopTween("stop", false);
     }
 
     public virtual void Stop()
