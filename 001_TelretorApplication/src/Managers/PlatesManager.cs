@@ -489,6 +489,7 @@ namespace Telretor.Application.Managers
 
             // A ring on the last plate is removed before the finish approach.
             lastPlate.ring?.Destroy();
+            lastPlate.ring = null;
 
             switch (lastPlate)
             {
