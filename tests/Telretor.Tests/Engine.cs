@@ -69,6 +69,11 @@ namespace Telretor.Tests
         }
 
         /// <summary>
+        /// The daily reward's step time has passed, as a day later (or the first launch's minute).
+        /// </summary>
+        public static void RewardStepTimePassed() => Telretor.Managers.RewardsManager.SetNextRewardTime(Times.NowSeconds() - Telretor.Managers.RewardsManager.GetRewardsData().timeBetweenSteps);
+
+        /// <summary>
         /// A finger down on the screen for a second, then up.
         /// </summary>
         public static void Tap()

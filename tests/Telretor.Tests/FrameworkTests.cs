@@ -45,7 +45,7 @@ namespace Telretor.Tests
             Assert.Equal(RewardsManager.State.Waiting, RewardsManager.GetState());
             Assert.InRange(RewardsManager.GetNextStepTime() - Times.NowSeconds(), 59, 60);
 
-            RewardsManager.SetNextRewardTime(Times.NowSeconds() - RewardsManager.GetRewardsData().timeBetweenSteps);
+            Engine.RewardStepTimePassed();
             Events.OnApplicationUpdated();
             Assert.Equal(RewardsManager.State.Available, RewardsManager.GetState());
             Assert.Equal(0, RewardsManager.GetCurrentIndex());
@@ -59,7 +59,7 @@ namespace Telretor.Tests
             var steps = RewardsManager.GetRewardsData().stepValues.Length;
             for (int step = 1; step <= steps; step++)
             {
-                RewardsManager.SetNextRewardTime(Times.NowSeconds() - RewardsManager.GetRewardsData().timeBetweenSteps);
+                Engine.RewardStepTimePassed();
                 Events.OnApplicationUpdated();
                 Assert.Equal(RewardsManager.State.Available, RewardsManager.GetState());
                 RewardsManager.ReceiveReward();

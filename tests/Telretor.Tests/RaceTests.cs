@@ -58,15 +58,10 @@ namespace Telretor.Tests
         static void StartRace()
         {
             Engine.StartGame();
-            FirstRewardReady();
+            Engine.RewardStepTimePassed();
             Touch();
             Release();
         }
-
-        /// <summary>
-        /// The first day's reward comes a minute after the first launch: that minute has passed.
-        /// </summary>
-        static void FirstRewardReady() => RewardsManager.SetNextRewardTime(Times.NowSeconds() - RewardsManager.GetRewardsData().timeBetweenSteps);
 
         static Bot LastBot() => PoolsManager.GetPoolActiveElements<Bot>().OrderBy(bot => bot.GetPlace()).Last();
 
@@ -84,7 +79,7 @@ namespace Telretor.Tests
         public void ARaceRunsFromATouchIsRevivedOnceAndEndsOnTheLoseScreen()
         {
             Engine.StartGame();
-            FirstRewardReady();
+            Engine.RewardStepTimePassed();
             Touch();
             Touch(260);
             Release();

@@ -58,7 +58,7 @@ namespace Telretor.Tests
         {
             Engine.StartGame();
             // The first step comes a minute after the first launch: that minute has passed.
-            RewardsManager.SetNextRewardTime(Times.NowSeconds() - RewardsManager.GetRewardsData().timeBetweenSteps);
+            Engine.RewardStepTimePassed();
             EngineLoop.RunFrame();
             Press(Active<Menu>().OnDailyRewardButtonClicked);
             EngineLoop.Run(1);
@@ -86,7 +86,7 @@ namespace Telretor.Tests
             Assert.Equal(250, CounterManager.values.currency);
             Assert.Equal(StatesManager.State.Menu, StatesManager.currentState);
 
-            RewardsManager.SetNextRewardTime(Times.NowSeconds() - RewardsManager.GetRewardsData().timeBetweenSteps);
+            Engine.RewardStepTimePassed();
             Press(Active<Menu>().OnDailyRewardButtonClicked);
             EngineLoop.Run(1);
             Press(Active<DailyReward>().OnClaimButtonClicked);
