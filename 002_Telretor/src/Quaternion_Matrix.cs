@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Telretor
 {
-	public static class Quatertion_Matrix
+	public static class Quaternion_Matrix
 	{
 		public static Matrix4x4 ToMatrix(this Quaternion quaternion)
 		{
