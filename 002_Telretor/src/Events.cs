@@ -395,8 +395,8 @@ namespace Telretor
         public static event Action<string> PopupHidden;
         public static event Action<Popups.Popup> PopupStartShowing;
         public static event Action<Popups.Popup> PopupFinishShowing;
-        public static event Action<Popups.Popup> PopupStartHidding;
-        public static event Action<Popups.Popup> PopupFinishHidding;
+        public static event Action<Popups.Popup> PopupStartHiding;
+        public static event Action<Popups.Popup> PopupFinishHiding;
 
         public static void OnPopupShowed(string name)
         {
@@ -418,14 +418,14 @@ namespace Telretor
             PopupFinishShowing?.Invoke(popup);
         }
 
-        public static void OnPopupStartHidding(Popups.Popup popup)
+        public static void OnPopupStartHiding(Popups.Popup popup)
         {
-            PopupStartHidding?.Invoke(popup);
+            PopupStartHiding?.Invoke(popup);
         }
 
-        public static void OnPopupFinishHidding(Popups.Popup popup)
+        public static void OnPopupFinishHiding(Popups.Popup popup)
         {
-            PopupFinishHidding?.Invoke(popup);
+            PopupFinishHiding?.Invoke(popup);
         }
 
         public static event Action PresentBecameAvailable;
@@ -657,8 +657,8 @@ namespace Telretor
         public static event Action<string> ScreenHidden;
         public static event Action<Screens.Screen> ScreenStartShowing;
         public static event Action<Screens.Screen> ScreenFinishShowing;
-        public static event Action<Screens.Screen> ScreenStartHidding;
-        public static event Action<Screens.Screen> ScreenFinishHidding;
+        public static event Action<Screens.Screen> ScreenStartHiding;
+        public static event Action<Screens.Screen> ScreenFinishHiding;
 
         public static void OnScreenShowed(string name)
         {
@@ -680,14 +680,14 @@ namespace Telretor
             ScreenFinishShowing?.Invoke(screen);
         }
 
-        public static void OnScreenStartHidding(Screens.Screen screen)
+        public static void OnScreenStartHiding(Screens.Screen screen)
         {
-            ScreenStartHidding?.Invoke(screen);
+            ScreenStartHiding?.Invoke(screen);
         }
 
-        public static void OnScreenFinishHidding(Screens.Screen screen)
+        public static void OnScreenFinishHiding(Screens.Screen screen)
         {
-            ScreenFinishHidding?.Invoke(screen);
+            ScreenFinishHiding?.Invoke(screen);
         }
 
         public static event Action ServicesConnected;

@@ -41,11 +41,11 @@ namespace Telretor.Screens
             Events.OnScreenShowed(GetName());
         }
 
-        protected virtual void OnStartHiding() => Events.OnScreenStartHidding(this);
+        protected virtual void OnStartHiding() => Events.OnScreenStartHiding(this);
 
         protected virtual void OnFinishHiding()
         {
-            Events.OnScreenFinishHidding(this);
+            Events.OnScreenFinishHiding(this);
             Events.OnScreenHidden(GetName());
         }
     }
