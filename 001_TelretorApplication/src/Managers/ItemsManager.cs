@@ -180,7 +180,7 @@ namespace Telretor.Application.Managers {
 				}
 
                 public Mesh GetMesh() {
-					return mesh == "" ? null : Telretor.Managers.MeshesManager.GetMeshesByName(mesh);
+					return mesh == "" ? null : Telretor.Managers.MeshesManager.GetMeshByName(mesh);
                 }
 			}
 		}

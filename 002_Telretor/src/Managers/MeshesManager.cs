@@ -34,7 +34,7 @@ namespace Telretor.Managers
         /// <summary>
         /// An unknown name throws rather than returning null.
         /// </summary>
-        public static Mesh GetMeshesByName(string name) {
+        public static Mesh GetMeshByName(string name) {
             try {
                 return meshesByName[name];
             }

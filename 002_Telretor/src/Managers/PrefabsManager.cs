@@ -78,15 +78,15 @@ namespace Telretor.Managers {
         /// <summary>
         /// Each path is searched under the Resources "Prefabs" folder, so "" searches all prefabs.
         /// </summary>
-        public static IEnumerable<T> GetPrefabs<T>(params string[] pathes) where T: Node {
-            foreach(var path in pathes) {
+        public static IEnumerable<T> GetPrefabs<T>(params string[] paths) where T: Node {
+            foreach(var path in paths) {
                 foreach(var p in Resources.LoadAll<T>("Prefabs/" + path)) {
                     yield return p;
                 }
             }
         }
 
-        public static IEnumerable<Node> GetPrefabs(params string[] pathes) => GetPrefabs<Node>(pathes);
+        public static IEnumerable<Node> GetPrefabs(params string[] paths) => GetPrefabs<Node>(paths);
         public static IEnumerable<T> GetPrefabs<T>() where T : Node => GetPrefabs<T>("");
         public static IEnumerable<Node> GetPrefabs() => GetPrefabs<Node>("");
     }
