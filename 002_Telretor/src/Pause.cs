@@ -26,7 +26,7 @@ namespace Telretor
 			DOTween.Sequence().AppendInterval((float)delay).AppendCallback(action).SetLoops(count).SetId(name);
 		}
 
-		public static void P(string name)
+		public static void Suspend(string name)
 		{
 			DOTween.Pause(name);
 		}
