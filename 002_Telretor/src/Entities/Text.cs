@@ -52,21 +52,21 @@ namespace Telretor.Entities
 
 		public void SetData(params int[] parameters)
 		{
-			string a = parameter;
+			string text = parameter;
 
 			for (int i = 1; i < parameters.Length + 1; i++)
-				a = a.Replace("{" + (i - 1) + "}", parameters[i - 1].ToString());
+				text = text.Replace("{" + (i - 1) + "}", parameters[i - 1].ToString());
 
-			SetValue(a);
+			SetValue(text);
 		}
 		public void SetData(params string[] parameters)
 		{
-			string a = parameter;
+			string text = parameter;
 
 			for (int i = 1; i < parameters.Length + 1; i++)
-				a = a.Replace("{" + (i - 1) + "}", parameters[i - 1].ToString());
+				text = text.Replace("{" + (i - 1) + "}", parameters[i - 1]);
 
-			SetValue(a);
+			SetValue(text);
 		}
 	}
 }
