@@ -47,7 +47,7 @@ namespace Telretor.Managers
 
         private static void Subscribe() {
             Events.PresentBecameAvailable += OnPresentBecameAvailable;
-            Events.PresentReceived += PresentReceived;
+            Events.PresentReceived += OnPresentReceived;
             Events.ApplicationUpdated += OnApplicationUpdated;
         }
 
@@ -57,20 +57,20 @@ namespace Telretor.Managers
         private static void OnPresentBecameAvailable() {
         }
 
-        private static void PresentReceived() => Update();
+        private static void OnPresentReceived() => Update();
 
         /// <summary>
         /// The available event fires once, on the Waiting to Available transition; after that
         /// nothing re-checks until GetState is called again.
         /// </summary>
         private static void OnApplicationUpdated() {
-            var s = state;
+            var current = state;
 
-            switch(s) {
+            switch(current) {
             case State.Waiting:
-                s = GetState();
+                current = GetState();
 
-                if(s == State.Available) {
+                if(current == State.Available) {
                     Events.OnPresentBecameAvailable();
                 }
                 break;

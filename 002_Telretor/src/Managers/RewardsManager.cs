@@ -231,13 +231,12 @@ namespace Telretor.Managers
         
         // UPDATE STATE OF THIS MANAGER BY SOME RULES (FIRST, SECOND AND LAST)
         private static void UpdateState() {
-            var rd = GetRewardsData();
-            var timeOk = Times.IsSecondsElapsedSince(latestTimeStorageKey, rd.timeBetweenSteps);
-            
-            if(timeOk) {
+            var data = GetRewardsData();
+
+            if(Times.IsSecondsElapsedSince(latestTimeStorageKey, data.timeBetweenSteps)) {
                 // With reset enabled, an unclaimed reward when the interval passes restarts the
                 // whole cycle; otherwise the same step is offered again.
-                if(rd.shouldResetWhenStepMissed) {
+                if(data.shouldResetWhenStepMissed) {
                     if(!IsCurrentStepRewardReceived()) {
                         ResetStepsState();
                     }
