@@ -134,7 +134,7 @@ namespace Telretor
         /// </summary>
         public void CreateElement()
         {
-            Entities.Node element = MonoBehaviour.Instantiate(reference) as Entities.Node;
+            Entities.Node element = MonoBehaviour.Instantiate(reference);
             element.SetPoolIndex(capacity);
             elements.Add(element);
             capacity++;

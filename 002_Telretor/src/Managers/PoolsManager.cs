@@ -32,14 +32,14 @@ namespace Telretor.Managers
         }
 
         public static T CreateElement<T>() where T: Node => GetPool<T>().Create() as T;
-        public static Node CreateElement(Type t) => GetPool(t).Create();
+        public static Node CreateElement(Type type) => GetPool(type).Create();
 
         /// <summary>
         /// Looks up the exact type only; a subclass pool is not found here and throws
         /// KeyNotFoundException.
         /// </summary>
         public static Pool GetPool<T>() where T: Node => poolsByTypes[typeof(T)];
-        public static Pool GetPool(Type T) => poolsByTypes[T];
+        public static Pool GetPool(Type type) => poolsByTypes[type];
         /// <summary>
         /// Unlike GetPool, this matches the type and its subclasses.
         /// </summary>

@@ -49,23 +49,23 @@ namespace Telretor.Managers {
         /// <summary>
         /// Method which is Instantiating prefab and assign Subscribe method
         /// </summary>
-        public static T Instantiate<T>(T references) where T : Node {
+        public static T Instantiate<T>(T reference) where T : Node {
             // Every instance is tracked in instances and never removed from it here.
-            var t = Object.Instantiate(references);
+            var instance = Object.Instantiate(reference);
             // Strips the suffix Unity appends to clones so names match their prefab names.
-            t.SetName(t.GetName().Replace("(Clone)", ""));
+            instance.SetName(instance.GetName().Replace("(Clone)", ""));
             // Subscribe is called before the instance is returned, so event handlers are active
             // from creation.
-            t.Subscribe();
+            instance.Subscribe();
 
-            instances.Add(t);
+            instances.Add(instance);
 
             // Hiding in hierarchy for easy debugging
             if(Settings.development.hideElementsInHierarchy) {
-                t.HideInHierarchy();
+                instance.HideInHierarchy();
             }
 
-            return t;
+            return instance;
         }
 
         /// <summary>
