@@ -135,14 +135,14 @@ namespace Telretor.Managers
             var counter = 1.0f;
 
             // Iterating over all initializable elements and calling Initialize static method
-            foreach(var i in initializeElements) {
+            foreach(var type in initializeElements) {
                 try {
                     // GetMethod returns null when the type has no public static Initialize, which
                     // makes Invoke throw the NullReferenceException caught below.
-                    i.GetMethod("Initialize").Invoke(null, null);
+                    type.GetMethod("Initialize").Invoke(null, null);
                 }
                 catch(NullReferenceException) {
-                    throw new NullReferenceException("Static manager " + i + " does not has Initialize method");
+                    throw new NullReferenceException("Static manager " + type + " does not has Initialize method");
                 }
 
                 // Saving current step for change application loaded percent
