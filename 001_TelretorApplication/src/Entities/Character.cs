@@ -136,10 +136,10 @@ namespace Telretor.Application.Entities
         {
             bool IsEmotionNeeded()
             {
-                bool character = currentState == CharacterState.Run;
-                bool target = first is Player || second is Player;
+                bool isRunning = currentState == CharacterState.Run;
+                bool involvesPlayer = first is Player || second is Player;
 
-                return character && target;
+                return isRunning && involvesPlayer;
             }
 
             // The handler receives two characters whose places changed, and the second one is
@@ -227,10 +227,9 @@ namespace Telretor.Application.Entities
                 animator.SetFloat("FallAnimSpeed", fallAnimSpeed);
             }), Name("FallingAccel"));
 
-            float speedModificationFromTheLibrary = 0.3f;
             // While falling, the forward speed eases down to 0.3 over two seconds, and OnRun stops
             // this tween on landing.
-            Sequence(Value(2, speedModification, speedModificationFromTheLibrary, v =>
+            Sequence(Value(2, speedModification, 0.3f, v =>
             {
                 speedModification = v;
             }), Name("FallingStop"));
@@ -251,7 +250,7 @@ namespace Telretor.Application.Entities
                 {
                     // A perfect landing is judged by the X distance between the character and the
                     // centre of the hit collider.
-                    float diffToMath = Math.Abs(transform.position.x - groundHit.collider.gameObject.transform.position.x);
+                    float distanceToCenterX = Math.Abs(transform.position.x - groundHit.collider.gameObject.transform.position.x);
 
                     // These plate types never give a perfect landing, whatever the landing
                     // position.
@@ -266,7 +265,7 @@ namespace Telretor.Application.Entities
                     else
                     {
                         // landing on the middle of platform
-                        if (diffToMath < SettingsManager.application.characterPerfectDistance)
+                        if (distanceToCenterX < SettingsManager.application.characterPerfectDistance)
                         {
                             LandingOnPlate(plate, PerfectLandingType.Perfect);
                         }
@@ -455,9 +454,7 @@ namespace Telretor.Application.Entities
             // flip.
             bool IsBigStep() => (translationY.GetValueOrDefault() > offsetY) && translationY != null && !isRingOnPlate;
 
-            bool result = Math.Probably(100) && IsBigStep();
-
-            if (result)
+            if (Math.Probably(100) && IsBigStep())
             {
                 Events.OnCharacterFlipped(this);
 
@@ -525,12 +522,9 @@ namespace Telretor.Application.Entities
                 gravityModification = 1.8f;
                 currentVelocityY = 0;
 
-                float speedModificationFromTheLibrary1 = 0.6f;
-                speedModification = speedModificationFromTheLibrary1;
+                speedModification = 0.6f;
 
-                float speedModificationFromTheLibrary2 = 0.15f;
-
-                Sequence(Value(0.3f, speedModification, speedModificationFromTheLibrary2, v =>
+                Sequence(Value(0.3f, speedModification, 0.15f, v =>
                 {
                     speedModification = v;
                 }), Name("FallingStop"));
@@ -547,12 +541,9 @@ namespace Telretor.Application.Entities
             gravityModification = 1.5f;
             currentVelocityY = 0;
 
-            float speedModificationFromPessimistLibrary1 = 0.6f;
-            speedModification = speedModificationFromPessimistLibrary1;
+            speedModification = 0.6f;
 
-            float speedModificationtFromPessimistLibrary2 = 0.1f;
-
-            Sequence(Value(0.5f, speedModification, speedModificationtFromPessimistLibrary2, v =>
+            Sequence(Value(0.5f, speedModification, 0.1f, v =>
             {
                 speedModification = v;
             }), Name("FallingStop"));
@@ -622,12 +613,12 @@ namespace Telretor.Application.Entities
 
             resultPos.x += delta.x;
 
-            bool rhitRight = Physics.Raycast(transform.position + new Vector3(0, 0.5f, 0), new Vector3(1, 0, 0), out RaycastHit hitRight, 1, LayerMask.GetMask("Plate"));
-            bool rhitLeft = Physics.Raycast(transform.position + new Vector3(0, 0.5f, 0), new Vector3(-1, 0, 0), out RaycastHit hitLeft, 1, LayerMask.GetMask("Plate"));
+            bool wallOnRight = Physics.Raycast(transform.position + new Vector3(0, 0.5f, 0), new Vector3(1, 0, 0), out RaycastHit hitRight, 1, LayerMask.GetMask("Plate"));
+            bool wallOnLeft = Physics.Raycast(transform.position + new Vector3(0, 0.5f, 0), new Vector3(-1, 0, 0), out RaycastHit hitLeft, 1, LayerMask.GetMask("Plate"));
 
             // Sideways movement is limited to 0.3 units short of any plate wall within 1 unit on
             // either side, otherwise to plus or minus characterMaxPosX.
-            resultPos = new Vector2(Mathf.Clamp(resultPos.x, rhitLeft ? hitLeft.point.x + 0.3f : -SettingsManager.application.characterMaxPosX, rhitRight ? hitRight.point.x - 0.3f : SettingsManager.application.characterMaxPosX), resultPos.y);
+            resultPos = new Vector2(Mathf.Clamp(resultPos.x, wallOnLeft ? hitLeft.point.x + 0.3f : -SettingsManager.application.characterMaxPosX, wallOnRight ? hitRight.point.x - 0.3f : SettingsManager.application.characterMaxPosX), resultPos.y);
         }
         public void SetCompetitionPlace(int newPlace)
         {
@@ -695,10 +686,10 @@ namespace Telretor.Application.Entities
         {
             this.color = color;
 
-            MaterialPropertyBlock p = new MaterialPropertyBlock();
-            CharacterRenderer.GetPropertyBlock(p);
-            p.SetColor("_BaseColor", color);
-            CharacterRenderer.SetPropertyBlock(p);
+            MaterialPropertyBlock propertyBlock = new MaterialPropertyBlock();
+            CharacterRenderer.GetPropertyBlock(propertyBlock);
+            propertyBlock.SetColor("_BaseColor", color);
+            CharacterRenderer.SetPropertyBlock(propertyBlock);
         }
         public virtual Color GetColor32()
         {
@@ -797,9 +788,7 @@ namespace Telretor.Application.Entities
         }
         protected virtual void UpdateRotation()
         {
-            StatesManager.State currentState = StatesManager.currentState;
-
-            if (currentState == StatesManager.State.Game)
+            if (StatesManager.currentState == StatesManager.State.Game)
             {
                 if (isGrounded)
                 {
