@@ -30,18 +30,18 @@ namespace Telretor.Application.Entities
         public override void BuildDecoration(int height)
         {
             var pools = PoolsManager.GetPools<BambooRoof>().ToList();
-            Pool randomRoof = pools.Random();
+            Pool randomRoofPool = pools.Random();
 
-            var roof = randomRoof.Create() as BambooRoof;
+            var roof = randomRoofPool.Create() as BambooRoof;
             roof.SetParent(this);
             roof.SetPosition(0, 0, 0);
 
             var partPools = PoolsManager.GetPools<BambooPart>().ToList();
-            Pool randomPart = partPools.Random();
+            Pool randomPartPool = partPools.Random();
 
             for (int i = 0; i < height; i++)
             {
-                var part = randomPart.Create();
+                var part = randomPartPool.Create();
                 part.SetParent(this);
                 part.SetPosition(0, previousPartHeight, 0);
 

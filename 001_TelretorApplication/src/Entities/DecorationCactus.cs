@@ -30,20 +30,20 @@ namespace Telretor.Application.Entities
         public override void BuildDecoration(int height)
         {
             var pools = PoolsManager.GetPools<CactusTop>().ToList();
-            Pool randomRoof = pools.Random();
+            Pool randomRoofPool = pools.Random();
 
-            var roof = randomRoof.Create() as CactusTop;
+            var roof = randomRoofPool.Create() as CactusTop;
             roof.SetParent(this);
             roof.SetPosition(0, 0, 0);
 
             var partPools = PoolsManager.GetPools<CactusPart>().ToList();
-            Pool randomPart = partPools.Random();
+            Pool randomPartPool = partPools.Random();
 
             // Segments are collected so all of them can be passed to CalculateBounds.
             var parts = new System.Collections.Generic.List<Node>(20);
             for (int i = 0; i < height; i++)
             {
-                var part = randomPart.Create();
+                var part = randomPartPool.Create();
                 parts.Add(part);
                 part.SetParent(this);
                 part.SetPosition(0, previousPartHeight, 0);

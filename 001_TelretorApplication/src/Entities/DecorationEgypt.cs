@@ -34,15 +34,15 @@ namespace Telretor.Application.Entities
             Telretor.Pool pool = PoolsManager.GetPools<EgyptPart>().ToList().Random();
             for (int _ = 0; _ < height; _++)
             {
-                Node cactusPart = pool.Create();
-                cactusPart.SetParent(this, false);
-                cactusPart.SetPosition(0, previousPartHeight, 0);
+                Node egyptPart = pool.Create();
+                egyptPart.SetParent(this, false);
+                egyptPart.SetPosition(0, previousPartHeight, 0);
                 // The integer Range excludes its upper bound, so this gives 1..9 times 90, which
                 // is 90 to 810 degrees in quarter turns.
-                cactusPart.SetRotationY((float)UnityEngine.Random.Range(1, 10) * 90);
+                egyptPart.SetRotationY((float)UnityEngine.Random.Range(1, 10) * 90);
                 // Moves down by this part's world-space height so the next part sits directly
                 // beneath it.
-                previousPartHeight -= cactusPart.GetComponent<Renderer>().bounds.size.y;
+                previousPartHeight -= egyptPart.GetComponent<Renderer>().bounds.size.y;
             }
             // Bounds come from the roof alone. The parts below are left out.
             CalculateBounds(roof);

@@ -22,21 +22,21 @@ namespace Telretor.Application.Entities
 
         public override void BuildDecoration(int height)
         {
-            MountainTop mountaintTop = PoolsManager.GetPools<MountainTop>().ToList().Random().Create() as MountainTop;
-            mountaintTop.SetParent(this, false);
-            mountaintTop.SetPosition(0, 0, 0);
+            MountainTop mountainTop = PoolsManager.GetPools<MountainTop>().ToList().Random().Create() as MountainTop;
+            mountainTop.SetParent(this, false);
+            mountainTop.SetPosition(0, 0, 0);
 
             // One pool is chosen per build, so every part has the same variant.
             Telretor.Pool pool = PoolsManager.GetPools<MountainPart>().ToList().Random();
             for (int _ = 0; _ < height; _++)
             {
-                Node cactusPart = pool.Create();
-                cactusPart.SetParent(this, false);
-                cactusPart.SetPosition(0, previousPartHeight, 0);
-                previousPartHeight -= cactusPart.GetComponent<Renderer>().bounds.size.y;
+                Node mountainPart = pool.Create();
+                mountainPart.SetParent(this, false);
+                mountainPart.SetPosition(0, previousPartHeight, 0);
+                previousPartHeight -= mountainPart.GetComponent<Renderer>().bounds.size.y;
             }
             // Bounds come from the top only.
-            CalculateBounds(mountaintTop);
+            CalculateBounds(mountainTop);
         }
         /// <summary>
         /// A negative Expand shrinks the box. A size of 10 by 10 in X and Z becomes 5 by 5, and Y
