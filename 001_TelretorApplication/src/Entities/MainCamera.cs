@@ -140,12 +140,12 @@ namespace Telretor.Application.Entities
             int chance = Math.Chance(50);
             // The two turns add up to 360 degrees, so the camera ends where it began; e.g. 120
             // gives 240 then 120. chance sets the direction.
-            double parameter1 = 360f - Math.Random(100, 160);
-            double parameter2 = 360f - parameter1;
+            double firstTurn = 360f - Math.Random(100, 160);
+            double secondTurn = 360f - firstTurn;
             rotation.Sequence
             (
-                rotation.RotateBy(0.5f, 0, parameter1 * chance, 0).SetEase(Ease.InOutSine),
-                rotation.RotateBy(0.5f, 0, parameter2 * chance, 0).SetEase(Ease.InOutSine),
+                rotation.RotateBy(0.5f, 0, firstTurn * chance, 0).SetEase(Ease.InOutSine),
+                rotation.RotateBy(0.5f, 0, secondTurn * chance, 0).SetEase(Ease.InOutSine),
                 rotation.Finish(() => tweenInterpolation = DOTween.To((value) => positionLerpFactor = value, 5, 1, 3).SetEase(Ease.OutSine))
             );
 

@@ -59,17 +59,17 @@ namespace Telretor.Application.Entities
         
         public virtual void AnimateObstacle()
         {
-            float tweenPivot = Mathematics.Math.Random(0.3f, 0.6f);
+            float growDuration = Mathematics.Math.Random(0.3f, 0.6f);
             // The second step uses twice the first value. For example, 0.4 gives 0.4 then 0.8.
-            float X = tweenPivot * 2f;
+            float shrinkDuration = growDuration * 2f;
 
             // The Y scale is set before the sequence so the loop pulses between scaleY and scaleY
             // + 0.3.
             float scaleY = Mathematics.Math.Random(0.3f, 1f);
             SetScaleY(scaleY);
             Sequence(
-                Scale(tweenPivot, 1, scaleY + 0.3, 1).SetEase(Ease.InOutQuad),
-                Scale(X, 1, scaleY, 1).SetEase(Ease.InOutQuad),
+                Scale(growDuration, 1, scaleY + 0.3, 1).SetEase(Ease.InOutQuad),
+                Scale(shrinkDuration, 1, scaleY, 1).SetEase(Ease.InOutQuad),
                 Loops()
             );
         }

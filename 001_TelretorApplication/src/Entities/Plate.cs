@@ -126,8 +126,8 @@ namespace Telretor.Application.Entities
 
         protected virtual void OnPlayerLanded(Plate plate, Character.PerfectLandingType perfect)
         {
-            // A default landing type leaves the lines as they are.
-            if(perfect == default(Character.PerfectLandingType))
+            // An ignored landing leaves the lines as they are.
+            if(perfect == Character.PerfectLandingType.Ignore)
                 return;
             
             // Only the plate that was landed on plays the flash. The other plates show their line.

@@ -35,10 +35,8 @@ namespace Telretor.Application.Entities
 
         protected void OnCharacterFinished(Character character)
         {
-            var condition1 = character.GetLoseReason() == Character.CharacterLoseReason.Lose;
-            var condition2 = character.GetLoseReason() == Character.CharacterLoseReason.None;
             // Only the player counts, and only when the reason is Lose or None.
-            if(character is Player && (condition1 || condition2))
+            if(character is Player && (character.GetLoseReason() == Character.CharacterLoseReason.Lose || character.GetLoseReason() == Character.CharacterLoseReason.None))
             {
                 columns.Destroy();
             }

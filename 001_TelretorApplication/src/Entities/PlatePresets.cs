@@ -68,12 +68,12 @@ namespace Telretor.Application.Entities
                 Preset preset = PoolsManager.GetPools<Preset>().ToList().Random().Create() as Preset;
                 presets.Add(preset);
                 preset.SetParent(this, false);
-                float _X = 0f;
+                float positionX = 0f;
                 // Arcs presets stay centred. Other presets may shift sideways within the plate's
                 // half-width minus their own.
                 if (!(preset is ArcsPreset))
-                    _X = Mathematics.Math.Random(0, plateBounds.extents.x - preset.GetBounds().extents.x) * Mathematics.Math.Chance(50);
-                preset.SetPosition(_X, 0, sectionLength * (i + 1));
+                    positionX = Mathematics.Math.Random(0, plateBounds.extents.x - preset.GetBounds().extents.x) * Mathematics.Math.Chance(50);
+                preset.SetPosition(positionX, 0, sectionLength * (i + 1));
                 // Detached while keeping the world position so they do not follow plate moves.
                 preset.SetParent(null, true);
             }

@@ -11,7 +11,7 @@ namespace Telretor.Application.Entities
         public override void GenerateTrampoline(bool revive = false)
         {
             Node trampoline;
-            float z = 0;
+            float z;
             trampoline = PoolsManager.CreateElement<Trampoline>();
             trampoline.SetParent(this, false);
             if (!revive)

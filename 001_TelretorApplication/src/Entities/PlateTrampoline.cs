@@ -62,7 +62,7 @@ namespace Telretor.Application.Entities
                 // across X = 0 or keeps it as is.
                 int chance = Math.Chance(50);
                 float moveRange = Math.Random(moveRangeMin, moveRangeMax);
-                float targetX = Math.Random(moveRangeMin, moveRangeMax);
+                float moveDuration = Math.Random(moveRangeMin, moveRangeMax);
                 // Both ends are clamped so half the plate width stays inside the spawn range; e.g.
                 // spawnRangeX 5 and width 2 keep the left end at -4 or more.
                 float positionX = UnityEngine.Mathf.Max(GetPositionX() - moveRange, -spawnRangeX + GetPlateWidth() / 2f) * chance;
@@ -75,9 +75,9 @@ namespace Telretor.Application.Entities
 
                 Sequence
                 (
-                    Move(targetX / 2f, positionX, GetPositionY(), GetPositionZ()).SetEase(Ease.OutQuad),
-                    Move(targetX, positionXTarget, GetPositionY(), GetPositionZ()).SetEase(Ease.InOutQuad),
-                    Move(targetX / 2f, center, GetPositionY(), GetPositionZ()).SetEase(Ease.InQuad),
+                    Move(moveDuration / 2f, positionX, GetPositionY(), GetPositionZ()).SetEase(Ease.OutQuad),
+                    Move(moveDuration, positionXTarget, GetPositionY(), GetPositionZ()).SetEase(Ease.InOutQuad),
+                    Move(moveDuration / 2f, center, GetPositionY(), GetPositionZ()).SetEase(Ease.InQuad),
                     Loops()
                 );
             }

@@ -115,11 +115,11 @@ namespace Telretor.Application.Entities
                 Bounds elementBounds = plateElements[element].GetComponent<Renderer>().bounds;
                 Bounds obstacleBounds = obstacle.GetBounds();
 
-                Vector3 position = Vector3.zero;
-                bool flag = false;
-                int repeat = 0;
+                Vector3 position;
+                bool canSpawn = false;
+                int attempts = 0;
 
-                while(!flag)
+                while(!canSpawn)
                 {
                     // X is a random offset that keeps the obstacle inside the element's half
                     // width, mirrored to either side by chance.
@@ -129,27 +129,26 @@ namespace Telretor.Application.Entities
 
                     obstacle.SetPosition(position);
 
-                    repeat++;
+                    attempts++;
 
                     // After 10 failed placements the obstacle is destroyed, so an element can end
                     // up with fewer obstacles than the setting asks for.
-                    if(repeat > 10)
+                    if(attempts > 10)
                     {
                         obstacle.Destroy();
-                        obstacle = null;
                         break;
                     }
 
-                    flag = CanSpawnHere(obstacle);
+                    canSpawn = CanSpawnHere(obstacle);
 
-                    if(flag)
+                    if(canSpawn)
                     {
                         obstacles.Add(obstacle);
 
                         obstacle.AnimateObstacle();
                         // Unparented with its world position kept, so later changes to the element
                         // don't move it.
-                        obstacle.SetParent((Node) null, true);
+                        obstacle.SetParent(null, true);
                         break;
                     }
                 }
@@ -177,12 +176,12 @@ namespace Telretor.Application.Entities
                 Vector3 position = obstacle.transform.position;
                 position.y = 0;
 
-                foreach(Obstacle obst in obstacles)
+                foreach(Obstacle other in obstacles)
                 {
-                    Vector3 cache = obst.transform.position;
-                    cache.y = 0;
+                    Vector3 otherPosition = other.transform.position;
+                    otherPosition.y = 0;
 
-                    if(Vector3.Distance(position, cache) < minDistanceBetweenObstacles)
+                    if(Vector3.Distance(position, otherPosition) < minDistanceBetweenObstacles)
                         return false;
                 }
             }

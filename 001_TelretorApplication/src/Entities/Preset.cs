@@ -117,15 +117,15 @@ namespace Telretor.Application.Entities
         void SlowUpdate()
         {
             Character character = PlayerManager.player;
-            bool flag = true;
+            bool allBehindPlayer = true;
 
             foreach(PresetElement presetElement in GetComponentsInChildren<PresetElement>())
             {
-                // The flag stays true only if every active piece is behind the player on Z.
-                flag = presetElement.transform.position.z < character.transform.position.z && flag;
+                // It stays true only if every active piece is behind the player on Z.
+                allBehindPlayer = presetElement.transform.position.z < character.transform.position.z && allBehindPlayer;
             }
 
-            if(flag)
+            if(allBehindPlayer)
                 Destroy();
         }
 

@@ -61,7 +61,7 @@ namespace Telretor.Application.Entities
             if (ball == null) return;
 
             Vector3 start = ball.transform.position;
-            ball.SetParent((Node)null, true);
+            ball.SetParent(null, true);
 
             ball.Sequence(
                 ball.Value(flightTime, 0, 1, v =>
