@@ -91,8 +91,7 @@ namespace Telretor.Application.Entities
                 case Emotion.Happy:
                     {
                         var randomIndex = Math.Random(0, happySprites.Length - 1);
-                        var randomSprite = happySprites[randomIndex];
-                        emotionSprite.sprite = randomSprite;
+                        emotionSprite.sprite = happySprites[randomIndex];
 
                         Events.OnCharacterHappySmileShowed(selfCharacter, randomIndex);
                     }
@@ -100,8 +99,7 @@ namespace Telretor.Application.Entities
                 case Emotion.Angry:
                     {
                         var randomIndex = Math.Random(0, angrySprites.Length - 1);
-                        var randomSprite = angrySprites[randomIndex];
-                        emotionSprite.sprite = randomSprite;
+                        emotionSprite.sprite = angrySprites[randomIndex];
 
                         Events.OnCharacterAngrySmileShowed(selfCharacter, randomIndex);
                     }

@@ -8,7 +8,7 @@ namespace Telretor.Application.Entities
     public class StoreColorPicker : Telretor.Entities.Node
     {
         [Header("StoreColorPicker Settings")]
-        public ItemsManager.ItemType showWhenItemType = 0;
+        public ItemsManager.ItemType showWhenItemType = ItemsManager.ItemType.None;
 
         /// <summary>
         /// Subscribe
