@@ -55,11 +55,10 @@ namespace Telretor.Application.Managers
         private static int     plateLengthMax                      => SettingsManager.application.generationPlateLengthMax;
         private static float   spawnRangeX                         => SettingsManager.application.generationRangeX;
         /// <summary>
-        /// These two read the Z offset settings despite the X in their names. ProcessPlateLate uses
-        /// them as the gap along Z.
+        /// ProcessPlateLate uses these two as the gap along Z.
         /// </summary>
-        private static float   spawnOffsetXMin                     => SettingsManager.application.generationOffsetZMin;
-        private static float   spawnOffsetXMax                     => SettingsManager.application.generationOffsetZMax;
+        private static float   spawnOffsetZMin                     => SettingsManager.application.generationOffsetZMin;
+        private static float   spawnOffsetZMax                     => SettingsManager.application.generationOffsetZMax;
         private static float   spawnDeltaXMin                      => SettingsManager.application.generationDeltaXMin;
         private static float   spawnDeltaXMax                      => SettingsManager.application.generationDeltaXMax;
         private static float   platformAngle                       => SettingsManager.application.generationPlateAngle;
@@ -72,7 +71,7 @@ namespace Telretor.Application.Managers
         private static float   zonePlatesCountMin                  => SettingsManager.application.generationPlatesInZoneCountMin;
         private static float   eaglesMinDistance                  => SettingsManager.application.generationDistanceBetweenEagleRingsMin;
         private static (float, float) spawnDeltaX                  => (spawnDeltaXMin, spawnDeltaXMax);
-        private static (float, float) spawnOffsetX                 => (spawnOffsetXMin, spawnOffsetXMax);
+        private static (float, float) spawnOffsetZ                 => (spawnOffsetZMin, spawnOffsetZMax);
         private static float   levelLength                        => SettingsManager.application.levelLength;
         private static int     trampolineZoneProbability          => SettingsManager.application.generationTrampolineZoneProbability;
         private static int     platePairedProbability             => SettingsManager.application.generationPlatePairedProbability;
@@ -140,9 +139,9 @@ namespace Telretor.Application.Managers
 
             // Active pooled plates are destroyed separately from clearing the list, because the
             // list alone does not own the pooled objects.
-            foreach (var v in PoolsManager.GetPoolsActiveElements<Plate>())
+            foreach (var plate in PoolsManager.GetPoolsActiveElements<Plate>())
             {
-                v.Destroy();
+                plate.Destroy();
             }
 
 
@@ -219,10 +218,8 @@ namespace Telretor.Application.Managers
 
                     if (Math.Probably(platePairedProbability))
                     {
-                        // A fresh null is passed. SpawnPlatePair creates its own partner, and this
-                        // local is never filled.
-                        Plate newPlate = null;
-                        SpawnPlatePair(plate, newPlate);
+                        // No partner is passed: SpawnPlatePair creates its own.
+                        SpawnPlatePair(plate, null);
                     }
 
                     // Rings, trampolines and coins are mutually exclusive here. A ring blocks
@@ -270,8 +267,7 @@ namespace Telretor.Application.Managers
                 case PlateBend bend:
                     if (Math.Probably(platePairedProbability))
                     {
-                        Plate newPlate = null;
-                        SpawnPlatePair(plate, newPlate);
+                        SpawnPlatePair(plate, null);
                     }
 
                     // Equivalent to: coins always on bonus levels, otherwise only if not
@@ -351,7 +347,7 @@ namespace Telretor.Application.Managers
             plate.CalculateBounds();
 
             // Next plate Z is this plate's end plus a random gap.
-            var deltaZ = Math.Random(spawnOffsetXMin, spawnOffsetXMax);
+            var deltaZ = Math.Random(spawnOffsetZMin, spawnOffsetZMax);
             var dz = plate.GetPlateLength() + deltaZ;
 
             var heightOffset = GetRandomHeight();
@@ -549,7 +545,7 @@ namespace Telretor.Application.Managers
 
             // Special plate types are allowed only while more than 150 units remain before the
             // target length.
-            var isWin = LevelsManager.GetTargetLevelLength() - lastPlatePosition.z > 150;
+            var isFarFromFinish = LevelsManager.GetTargetLevelLength() - lastPlatePosition.z > 150;
 
 
             if (!isPreFinish && !isBonusLevel)
@@ -572,13 +568,13 @@ namespace Telretor.Application.Managers
                                 lastPlate = plate;
                                 return plate;
                             }
-                            else if (isWin && lastPlate is not PlateBend && Math.Probably(bendPlateProbability))
+                            else if (isFarFromFinish && lastPlate is not PlateBend && Math.Probably(bendPlateProbability))
                             {
                                 var plate = PoolsManager.CreateElement<PlateBend>();
                                 lastPlate = plate;
                                 return plate;
                             }
-                            else if (isWin && lastPlate is not PlateWithRamps && Math.Probably(rampsPlateProbability))
+                            else if (isFarFromFinish && lastPlate is not PlateWithRamps && Math.Probably(rampsPlateProbability))
                             {
                                 var plate = PoolsManager.CreateElement<PlateWithRamps>();
                                 lastPlate = plate;
@@ -590,7 +586,7 @@ namespace Telretor.Application.Managers
                         {
                             // Once near the end, a trampoline zone falls through to regular
                             // plates.
-                            if (isWin)
+                            if (isFarFromFinish)
                             {
                                 var plate = PoolsManager.CreateElement<PlateTrampoline>();
                                 lastPlate = plate;
@@ -610,13 +606,13 @@ namespace Telretor.Application.Managers
                         lastPlate = plate;
                         return plate;
                     }
-                    else if (lastPlatePosition.z <= LevelsManager.GetTargetLevelLength() - preFinishDistance && isWin && lastPlate is not PlateWithRamps && Math.Probably(rampsPlateProbability))
+                    else if (lastPlatePosition.z <= LevelsManager.GetTargetLevelLength() - preFinishDistance && isFarFromFinish && lastPlate is not PlateWithRamps && Math.Probably(rampsPlateProbability))
                     {
                         var plate = PoolsManager.CreateElement<PlateWithRamps>();
                         lastPlate = plate;
                         return plate;
                     }
-                    else if (lastPlatePosition.z <= LevelsManager.GetTargetLevelLength() - preFinishDistance && isWin && lastPlate is not PlateBend && Math.Probably(bendPlateProbability))
+                    else if (lastPlatePosition.z <= LevelsManager.GetTargetLevelLength() - preFinishDistance && isFarFromFinish && lastPlate is not PlateBend && Math.Probably(bendPlateProbability))
                     {
                         var plate = PoolsManager.CreateElement<PlateBend>();
                         lastPlate = plate;
@@ -639,9 +635,9 @@ namespace Telretor.Application.Managers
 
             // Fallback when no special type was chosen: a regular plate.
             lastPlate.CalculateBounds();
-            var plate_ = PoolsManager.CreateElement<PlateRegular>();
-            lastPlate = plate_;
-            return plate_;
+            var regularPlate = PoolsManager.CreateElement<PlateRegular>();
+            lastPlate = regularPlate;
+            return regularPlate;
         }
 
 
@@ -731,10 +727,10 @@ namespace Telretor.Application.Managers
         {
             var position = CameraManager.camera.GetPosition();
 
-            foreach (var v in PoolsManager.GetPoolsActiveElements<Plate>())
+            foreach (var plate in PoolsManager.GetPoolsActiveElements<Plate>())
             {
                 // Plates 150 or more units behind the camera go back to the pool.
-                if (v.GetPositionZ() <= position.z - 150.0f) v.Destroy();
+                if (plate.GetPositionZ() <= position.z - 150.0f) plate.Destroy();
             }
         }
 
