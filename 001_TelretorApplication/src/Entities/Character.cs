@@ -436,7 +436,7 @@ namespace Telretor.Application.Entities
             {
                 // Only the character in place 0 finishes without a lose reason. Both the trigger
                 // and the ground check use this same rule.
-                var loseReason = CharactersManager.GetCharacterPlase(this) == 0 ? CharacterLoseReason.None : CharacterLoseReason.Lose;
+                var loseReason = CharactersManager.GetCharacterPlace(this) == 0 ? CharacterLoseReason.None : CharacterLoseReason.Lose;
                 ChangeState(CharacterState.Finish, loseReason);
             }
         }
@@ -680,7 +680,7 @@ namespace Telretor.Application.Entities
         }
         public virtual int GetPlace()
         {
-            return CharactersManager.GetCharacterPlase(this);
+            return CharactersManager.GetCharacterPlace(this);
         }
         public virtual void SetColor32(Color32 color)
         {
@@ -828,7 +828,7 @@ namespace Telretor.Application.Entities
 
                 if (groundHit.collider?.gameObject.tag == "FinishPlate")
                 {
-                    var loseReason = CharactersManager.GetCharacterPlase(this) == 0 ? CharacterLoseReason.None : CharacterLoseReason.Lose;
+                    var loseReason = CharactersManager.GetCharacterPlace(this) == 0 ? CharacterLoseReason.None : CharacterLoseReason.Lose;
                     ChangeState(CharacterState.Finish, loseReason);
                 }
             }

@@ -107,7 +107,7 @@ namespace Telretor.Application.Managers
 
                 bot.SetParent(plate, false);
                 bot.SetPosition((i / 2 + 1) * lane * (i % 2 == 0 ? 1 : -1), 0.0d, 2.0d);
-                bot.SetParent((Node)null, true);
+                bot.SetParent(null, true);
             }
         }
 
@@ -119,7 +119,7 @@ namespace Telretor.Application.Managers
             }
         }
 
-        public static int GetCharacterPlase(Character character)
+        public static int GetCharacterPlace(Character character)
         {
             return characters.IndexOf(character);
         }

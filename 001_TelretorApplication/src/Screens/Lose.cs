@@ -264,11 +264,11 @@ namespace Telretor.Application.Screens
             {
                 case LevelsManager.GameMode.Normal:
 
-                    int plase = CharactersManager.GetCharacterPlase(PlayerManager.player) + 1;
+                    int place = CharactersManager.GetCharacterPlace(PlayerManager.player) + 1;
 
                     // Clamped to 0-99 so a lost race never reads 100. 0.456 shows as "46".
                     this.text11.SetData(string.Format("{0:0}", Mathf.Clamp(PlayerManager.player.GetLevelProgress() * 100, 0, 99)));
-                    this.text21.SetData(string.Format("{0}{1}", plase, Math.Position(plase)));
+                    this.text21.SetData(string.Format("{0}{1}", place, Math.Position(place)));
 
                     // Lose shows the place group. Any other reason shows the progress group with a
                     // title.
