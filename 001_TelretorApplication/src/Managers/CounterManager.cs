@@ -38,7 +38,7 @@ namespace Telretor.Application.Managers
 		const string currencyStorageKey			= "values.currency";
 		const string bestScoreStorageKey		= "values.score.best";
 		const string isNotFirstStartupKey		= "values.isFirstStartup";
-		const string lesionsCountKey			= "values.lesesCount";
+		const string losesCountKey			= "values.lesesCount";
 
 		public static Values values;
 
@@ -68,7 +68,7 @@ namespace Telretor.Application.Managers
 		{
 			// Increments the level before reporting it, so the leaderboard receives the new level
 			// number.
-			Services.UpdateLeaderboard(0, (long) ++values.level);
+			Services.UpdateLeaderboard(0, ++values.level);
 			Events.OnLevelIncremented();
 		}
 
@@ -130,7 +130,7 @@ namespace Telretor.Application.Managers
 			// The best score is sent once per reset and only when the run actually beat it.
 			if (values.score.update)
 			{
-				Services.UpdateLeaderboard(1, (long) values.score.best);
+				Services.UpdateLeaderboard(1, values.score.best);
 			}
 
 			values.score.update = false;
@@ -138,7 +138,7 @@ namespace Telretor.Application.Managers
 			values.currencyGame = 0;
 			// Reloads the saved values, dropping any unsaved in-memory changes such as coins added
 			// since the last save.
-			values.losesCount = StorageManager.GetInt(lesionsCountKey, 0);
+			values.losesCount = StorageManager.GetInt(losesCountKey, 0);
 			values.score.best = StorageManager.GetInt(bestScoreStorageKey, 0);
 			values.currency = StorageManager.GetInt(currencyStorageKey, 0);
 			values.level = StorageManager.GetInt(levelStorageKey, 1);
@@ -153,7 +153,7 @@ namespace Telretor.Application.Managers
 			StorageManager.SetInt(bestScoreStorageKey, values.score.best);
 			StorageManager.SetInt(currencyStorageKey, values.currency);
 			StorageManager.SetInt(levelStorageKey, values.level);
-			StorageManager.SetInt(lesionsCountKey, values.losesCount);
+			StorageManager.SetInt(losesCountKey, values.losesCount);
 			StorageManager.SetBool(isNotFirstStartupKey, values.isNotFirstStartup);
 
 			StorageManager.Save();

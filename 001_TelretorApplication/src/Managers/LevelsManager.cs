@@ -67,7 +67,7 @@ namespace Telretor.Application.Managers
 		{
 			// An unknown saved value casts to an undefined mode, which reads as neither Normal nor
 			// Endless.
-			gameMode = (GameMode) StorageManager.GetInt("GameMode", 0);
+			gameMode = (GameMode) StorageManager.GetInt("GameMode", (int)GameMode.Normal);
 		}
 
 		static void Save()
@@ -182,7 +182,7 @@ namespace Telretor.Application.Managers
 			return Math.Min(levelLength + levelLengthIncrement * (CounterManager.values.level - 1), maxLevelLength);
 		}
 
-		public static float GetClassicLevelLenght()
+		public static float GetClassicLevelLength()
 		{
 			// Adds the finish offset plus the finish plate's length projected onto the slope.
 			return GetTargetLevelLength() + finishOffsetZ + finishPlateLength * Mathf.Sin((90 - platformAngle) * Mathf.Deg2Rad);
@@ -195,7 +195,7 @@ namespace Telretor.Application.Managers
 				return float.PositiveInfinity;
 			}
 
-			return GetClassicLevelLenght();
+			return GetClassicLevelLength();
 		}
 
 		public static bool IsBonusLevel()

@@ -29,7 +29,7 @@ namespace Telretor.Application.Managers {
 		/// </summary>
 		private static void OnApplicationFinished() {
 			UpdateColors(Color.white);
-			UpdatesPlatesTexture(1002);
+			UpdatePlatesTexture(1002);
 		}
 
 		private static void OnSchemeUpdated() {
@@ -53,10 +53,10 @@ namespace Telretor.Application.Managers {
 		private static void OnSchemeChanged() {
 			// Each new scheme loads a plate texture numbered 1002 to 1024 from
 			// Resources/Textures/Plates. A missing file makes Resources.Load return null.
-			UpdatesPlatesTexture(Math.Random(1002, 1024));
+			UpdatePlatesTexture(Math.Random(1002, 1024));
 		}
 
-		private static void UpdatesPlatesTexture(int index) {
+		private static void UpdatePlatesTexture(int index) {
 			MaterialsManager.GetMaterialByName("Plate").SetTexture("_BaseMap", Resources.Load<Texture>($"Textures/Plates/{index}"));
 		}
 		#endregion

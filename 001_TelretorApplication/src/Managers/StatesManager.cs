@@ -39,7 +39,7 @@ namespace Telretor.Application.Managers {
 
 			Telretor.Application.Events.CompleteState += OnCompleteState;
 			Telretor.Application.Events.LoseState += OnLoseState;
-			Telretor.Application.Events.GameReviveSucceed += OnReviveSucces;
+			Telretor.Application.Events.GameReviveSucceed += OnGameReviveSucceed;
 		}
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Telretor.Application.Managers {
         }
 
 		#region Revive
-		private static void OnReviveSucces() {
+		private static void OnGameReviveSucceed() {
         }
         #endregion
 
