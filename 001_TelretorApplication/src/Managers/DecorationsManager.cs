@@ -118,7 +118,7 @@ namespace Telretor.Application.Managers
 				for (int i = 0; i < rowsCount; i++)
 				{
 					var positionZ = lastPositionZ[i] + Math.Random(randomZMin, randomZMax);
-					var tempPositionZ = 0f;
+					float tempPositionZ;
 					if (Math.Probably(spawnProbability))
 					{
 						var decoration = decorationsPool.Create() as Decoration;
@@ -165,7 +165,6 @@ namespace Telretor.Application.Managers
 
 		public static void UpdateDecorations()
 		{
-			var decorationsCount = decorationSettings.Length;
 			// Level numbers start at 1, so the index is taken from the zero-based level.
 			var decorationIndex = GetLevelDecorationIndex(CounterManager.values.level - 1);
 

@@ -208,7 +208,7 @@ namespace Telretor.Application.Managers {
 		}
 
 		private static void Save() {
-			foreach(var data in data.itemStructures) data.Save();
+			foreach(var structure in data.itemStructures) structure.Save();
 		}
 
 		/// <summary>

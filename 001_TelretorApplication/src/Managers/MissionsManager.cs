@@ -173,7 +173,7 @@ namespace Telretor.Application.Managers
 
             // Saved type 0 is None, meaning no missions were ever stored, so fresh ones are
             // created.
-            if (GetRemainingTime() <= 0 || StorageManager.GetInt("MissionType0", 0) == 0)
+            if (GetRemainingTime() <= 0 || StorageManager.GetInt("MissionType0", (int)MissionType.None) == (int)MissionType.None)
             {
                 CreateMissions();
 
@@ -186,7 +186,7 @@ namespace Telretor.Application.Managers
             {
                 Mission mission = new Mission();
                 mission.missionType =
-                    (MissionType)StorageManager.GetInt("MissionType" + i, 0);
+                    (MissionType)StorageManager.GetInt("MissionType" + i, (int)MissionType.None);
                 mission.reward = StorageManager.GetFloat("MissionReward" + i, 0f);
                 mission.currentValue = StorageManager.GetFloat("MissionCurrentValue" + i, 0f);
                 mission.lastShownValue =
@@ -225,7 +225,7 @@ namespace Telretor.Application.Managers
 
             //random type
             bool exist = false;
-            MissionType type = MissionType.None;
+            MissionType type;
             do
             {
                 // The lower bound 1 keeps None out of the draw.

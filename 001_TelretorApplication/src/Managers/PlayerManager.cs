@@ -68,7 +68,7 @@ namespace Telretor.Application.Managers
             // pose stays 2 units ahead on it.
             player?.SetParent(PlatesManager.currentStartPlate, false);
             player?.SetPosition(0.0d, 0.0d, 2.0d);
-            player?.SetParent((Node)null, true);
+            player?.SetParent(null, true);
 
             (CameraManager.camera as MainCamera).ResetCameraTransform(player.GetPosition());
         }
@@ -125,13 +125,13 @@ namespace Telretor.Application.Managers
                 }
             }
 
-            foreach (var obstacle in PoolsManager.GetPoolsActiveElements<Preset>())
+            foreach (var preset in PoolsManager.GetPoolsActiveElements<Preset>())
             {
-                var playerDistance = (player.transform.position - obstacle.transform.position);
+                var playerDistance = (player.transform.position - preset.transform.position);
 
                 if (playerDistance.sqrMagnitude < dist)
                 {
-                    obstacle.Destroy();
+                    preset.Destroy();
                 }
             }
 
