@@ -71,7 +71,7 @@ namespace Telretor.Application.Screens {
 		protected virtual void OnMenuState() {
 			base.Show();
 			// The menu uses dark text and every other shown state uses white.
-			this.SetTextSheinColor();
+			this.SetTextDarkColor();
 		}
 
 		protected virtual void OnDailyRewardState() {
@@ -98,7 +98,7 @@ namespace Telretor.Application.Screens {
 			this.SetTextWhiteColor();
 		}
 
-		private void SetTextSheinColor () {
+		private void SetTextDarkColor () {
 			this.text.SetColor(new Color32(30, 30, 40, 255));
 		}
 

@@ -88,7 +88,7 @@ namespace Telretor.Application.Screens
             // Counts the label down from the earned coins to 0 over coinToCounterTime. The int
             // cast truncates, so 4.7 shows as 4.
             this.Sequence(
-                this.Value((double)SettingsManager.application.coinToCounterTime, (double)CounterManager.values.currencyGame, 0.0, (float v) =>
+                this.Value(SettingsManager.application.coinToCounterTime, CounterManager.values.currencyGame, 0.0, (float v) =>
                 {
                     textCoinsCollected.SetData((int)v);
                 })

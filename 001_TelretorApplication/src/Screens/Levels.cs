@@ -131,7 +131,7 @@ namespace Telretor.Application.Screens
                 // GetLevelType takes a zero-based index.
                 LevelsManager.LevelType levelType = LevelsManager.GetLevelType(level - 1);
 
-                System.Type type = null;
+                System.Type type;
 
                 if (levelType == LevelsManager.LevelType.None)
                 {
@@ -210,10 +210,9 @@ namespace Telretor.Application.Screens
         /// gives 0, and 5 gives the full width. On a 1080-wide screen with factor 1, slot 0 is 180
         /// and slot 4 is 900. The integer product is divided before scaling.
         /// </summary>
-        protected float GetXLevelUI(int level)
+        protected float GetXLevelUI(int slot)
         {
-            var step = UnityEngine.Screen.width * (level + 1) / 6 * this.screenScaleFactor;
-            return step;
+            return UnityEngine.Screen.width * (slot + 1) / 6 * this.screenScaleFactor;
         }
 
         protected void ClearBar()
@@ -342,13 +341,13 @@ namespace Telretor.Application.Screens
         {
             // Ratio of fill to track, taken before the scales are zeroed. A half-filled bar grows
             // in 0.15 s against the track's 0.3 s, so both grow at the same rate.
-            float progressBarWidth = this.progressBar.GetWidth() / this.backLine.GetWidth();
+            float fillRatio = this.progressBar.GetWidth() / this.backLine.GetWidth();
 
             this.backLine.SetScaleX(0);
             this.backLine.Sequence(this.backLine.Scale(0.3f, 1f, 1f, 1f));
 
             this.progressBar.SetScaleX(0);
-            this.progressBar.Sequence(this.progressBar.Scale(0.3f * progressBarWidth, 1f, 1f, 1f));
+            this.progressBar.Sequence(this.progressBar.Scale(0.3f * fillRatio, 1f, 1f, 1f));
 
             foreach (var node in this.levelNodes)
             {
